@@ -1,0 +1,55 @@
+using System;
+using App.Storage;
+using Exchange;
+using Factories;
+
+namespace App.Resources2
+{
+    public abstract partial class ResourceHolder : IDisposable
+    {
+        protected FileExchangeBase Handle;
+        /// <summary>
+        /// The holder owns the exchange made here; if the exchange is not a FileExchangeBase, the
+        /// cast fails and the constructor throws.
+        /// </summary>
+        public ResourceHolder()
+        {
+            Initialize(this);
+            Handle = (FileExchangeBase)OpenAdapter(BuildLayer(CreateProvider()));
+        }
+
+        public FileExchangeBase GetHandle()
+        {
+            return Handle;
+        }
+
+        /// <summary>
+        /// Disposes the shared handle, so any reference returned by GetHandle is unusable
+        /// afterwards.
+        /// </summary>
+        public void Dispose()
+        {
+            ReleaseHandle(Handle);
+        }
+
+        internal static object CreateProvider()
+        {
+            return PageStore.Instance();
+        }
+
+        internal static object BuildLayer(object provider)
+        {
+            return ((PageStore)provider).Records();
+        }
+
+        internal static object OpenAdapter(object factory)
+        {
+            return ((AppFactory)factory).CreateExchange();
+        }
+
+        internal static void ReleaseHandle(object handle)
+        {
+            ((FileExchangeBase)handle).Dispose();
+        }
+    }
+}
