@@ -12,7 +12,6 @@ namespace Adapters
     {
         public TableFileReader()
         {
-            InitializeInstance(this);
         }
 
         /// <summary>
@@ -195,6 +194,126 @@ namespace Adapters
             dt.EndLoadData();
             dt.TableName = Path.GetFileNameWithoutExtension((string)obj_file_path);
             WriteTable(dt, obj_file_path);
+        }
+
+        /// <summary>
+        /// Writes the table as the dBASE file that LoadTable reads: the 32-byte header, a 32-byte
+        /// descriptor a column, 0x0D, the records each behind a deletion flag, then 0x1A.
+        /// </summary>
+        public static void WriteTable(object obj_table, object obj_file_path)
+        {
+            DataTable dt = (DataTable)obj_table;
+            int pin_ColumnCount = dt.Columns.Count;
+            Encoding valueEncoding = Encoding.GetEncoding(866);
+            char[] pch_FieldType = new char[pin_ColumnCount];
+            byte[] pnw_DataRecordLength = new byte[pin_ColumnCount];
+            byte[] pnw_DecimalCount = new byte[pin_ColumnCount];
+            string[,] values = new string[dt.Rows.Count, pin_ColumnCount];
+
+            for (int i = 0; i < pin_ColumnCount; i++)
+            {
+                Type type = dt.Columns[i].DataType;
+                if (type == typeof(bool))
+                    pch_FieldType[i] = 'L';
+                else if (type == typeof(DateTime))
+                    pch_FieldType[i] = 'D';
+                else if (type == typeof(byte) || type == typeof(short) || type == typeof(int) || type == typeof(long)
+                    || type == typeof(decimal) || type == typeof(double) || type == typeof(float))
+                    pch_FieldType[i] = 'N';
+                else
+                    pch_FieldType[i] = 'C';
+
+                // Numbers keep as many decimals as the longest fraction among the values.
+                if (pch_FieldType[i] == 'N')
+                {
+                    foreach (DataRow row in dt.Rows)
+                    {
+                        if (row.IsNull(i))
+                            continue;
+                        string text = Convert.ToDecimal(row[i]).ToString(CultureInfo.InvariantCulture);
+                        int point = text.IndexOf('.');
+                        if (point > -1 && text.Length - point - 1 > pnw_DecimalCount[i])
+                            pnw_DecimalCount[i] = (byte)Math.Min(15, text.Length - point - 1);
+                    }
+                }
+
+                int width = pch_FieldType[i] == 'L' ? 1 : pch_FieldType[i] == 'D' ? 8 : 1;
+                for (int j = 0; j < dt.Rows.Count; j++)
+                {
+                    object value = dt.Rows[j][i];
+                    string text;
+                    if (value == DBNull.Value)
+                        text = "";
+                    else if (pch_FieldType[i] == 'L')
+                        text = (bool)value ? "T" : "F";
+                    else if (pch_FieldType[i] == 'D')
+                        text = ((DateTime)value).ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+                    else if (pch_FieldType[i] == 'N')
+                        text = Convert.ToDecimal(value).ToString("F" + pnw_DecimalCount[i], CultureInfo.InvariantCulture);
+                    else
+                        text = value.ToString();
+                    values[j, i] = text;
+                    width = Math.Max(width, valueEncoding.GetByteCount(text));
+                }
+                pnw_DataRecordLength[i] = (byte)Math.Min(254, width);
+            }
+
+            int pin_RecordLength = 1;
+            for (int i = 0; i < pin_ColumnCount; i++)
+                pin_RecordLength += pnw_DataRecordLength[i];
+            int pin_HeaderLength = 32 + 32 * pin_ColumnCount + 1;
+
+            FileStream fs_Table = new FileStream((string)obj_file_path, FileMode.Create);
+            try
+            {
+                DateTime today = DateTime.Today;
+                byte[] header = new byte[32];
+                header[0] = 0x03;
+                header[1] = (byte)(today.Year - 1900);
+                header[2] = (byte)today.Month;
+                header[3] = (byte)today.Day;
+                BitConverter.GetBytes(dt.Rows.Count).CopyTo(header, 4);
+                header[8] = (byte)(pin_HeaderLength % 256);
+                header[9] = (byte)(pin_HeaderLength / 256);
+                header[10] = (byte)(pin_RecordLength % 256);
+                header[11] = (byte)(pin_RecordLength / 256);
+                fs_Table.Write(header, 0, header.Length);
+
+                for (int i = 0; i < pin_ColumnCount; i++)
+                {
+                    byte[] descriptor = new byte[32];
+                    byte[] name = Encoding.Default.GetBytes(dt.Columns[i].ColumnName);
+                    Array.Copy(name, descriptor, Math.Min(10, name.Length));
+                    descriptor[11] = (byte)pch_FieldType[i];
+                    descriptor[16] = pnw_DataRecordLength[i];
+                    descriptor[17] = pnw_DecimalCount[i];
+                    fs_Table.Write(descriptor, 0, descriptor.Length);
+                }
+                fs_Table.WriteByte(0x0D);
+
+                byte[] record = new byte[pin_RecordLength];
+                for (int j = 0; j < dt.Rows.Count; j++)
+                {
+                    for (int k = 0; k < record.Length; k++)
+                        record[k] = (byte)' ';
+                    int pin_Offset = 1;
+                    for (int i = 0; i < pin_ColumnCount; i++)
+                    {
+                        byte[] value = valueEncoding.GetBytes(values[j, i]);
+                        int length = Math.Min(value.Length, pnw_DataRecordLength[i]);
+                        // Numbers are aligned right, everything else left.
+                        int start = pch_FieldType[i] == 'N' ? pnw_DataRecordLength[i] - length : 0;
+                        Array.Copy(value, 0, record, pin_Offset + start, length);
+                        pin_Offset += pnw_DataRecordLength[i];
+                    }
+                    fs_Table.Write(record, 0, record.Length);
+                }
+                fs_Table.WriteByte(0x1A);
+            }
+            finally
+            {
+                fs_Table.Close();
+            }
         }
     }
 }

@@ -10,6 +10,7 @@ using Export.Core;
 using Factories;
 using ProgressReporting;
 using Resources2;
+using PayloadLoader = Resources2.PayloadLoader;
 
 namespace DataImport
 {
@@ -92,7 +93,6 @@ namespace DataImport
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataImporter()
         {
-            InitializeInstance(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -26,7 +26,6 @@ namespace DataRecords
 
         public SqlStatement(string name)
         {
-            bva(this);
             ParameterByName = new Dictionary<string, NamedValue>();
             this.SetTableName(name);
             this.Parameters = new List<NamedValue>();

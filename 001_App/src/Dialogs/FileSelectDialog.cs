@@ -19,7 +19,6 @@ namespace Dialogs
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FileSelectDialog()
         {
-            PrepareForm(this);
             InitializeComponents();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

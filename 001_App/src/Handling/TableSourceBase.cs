@@ -9,9 +9,16 @@ namespace Handling
         /// </summary>
         public abstract DataTable QueryTable(string sql);
 
+        /// <summary>
+        /// The row's first column as text.
+        /// </summary>
+        public string GetRowText(DataRow row)
+        {
+            return row[0].ToString();
+        }
+
         protected TableSourceBase()
         {
-            InitializeInstance(this);
         }
     }
 }

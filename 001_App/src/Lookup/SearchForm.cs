@@ -10,7 +10,7 @@ using App.Ini;
 using App.Storage;
 using App.Text;
 using App.Views;
-using DataAccess;
+using Handling;
 using DeviceTools;
 using NumericInput;
 using Reports;
@@ -36,7 +36,7 @@ namespace Lookup
         private bool playNotFoundSound;
         private SoundPlayer foundSound;
         private SoundPlayer notFoundSound;
-        private TableSource tableSource;
+        private TableSourceBase tableSource;
         private List<StatusEntry> statusEntries;
         private IContainer components;
         private System.Windows.Forms.TextBox searchTextBox;
@@ -62,7 +62,6 @@ namespace Lookup
             this.itemCode = "";
             this.recordKey = "";
 
-            arm(this);
             this.InitializeComponent();
             this.BuildStatusLabels();
 
@@ -91,7 +90,7 @@ namespace Lookup
             if (this.playNotFoundSound)
                 this.notFoundSound = new System.Media.SoundPlayer(Path.Combine(appDirectory, EncodedStrings.CaptionText));
 
-            this.tableSource = (TableSource)PageStore.Instance().Records().__nfac52aa495d3b0ab2e947e63();
+            this.tableSource = (TableSourceBase)PageStore.Instance().Records().CreateHandler();
 
             // SetMode must run before ClearForm, because ClearForm reads the mode to decide which
             // panels to hide.

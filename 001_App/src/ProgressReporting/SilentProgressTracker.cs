@@ -38,7 +38,6 @@ namespace ProgressReporting
         public SilentProgressTracker()
         {
             // Runs the shared setup with this instance during construction.
-            Initialize(this);
         }
     }
 }

@@ -16,7 +16,6 @@ namespace Reports
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ReportForm(string cmp, bool CloseOnEsc)
         {
-            InitializeForm(this);
             this.InitializeComponent();
             // The parameter is named for Escape but only decides whether a click closes the
             // window. Escape closes it every time, through Form_KeyUp.

@@ -182,7 +182,6 @@ namespace TextMeasurement
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TextMeasurer()
         {
-            InitializeInstance(this);
         }
 
         /// <summary>

@@ -98,14 +98,14 @@ namespace XmlAccess
         /// <param name="this">Parent node.</param>
         /// <param name="tag">Attribute name.</param>
         /// <returns>Attribute value.</returns>
-        /// <exception cref="App.Faults.XmlNodeLookupException">Attribute not found exception.</exception>
+        /// <exception cref="App.Errors.XmlNodeFormatException">Attribute not found exception.</exception>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetRequiredAttribute(this object @this, object tag)
         {
             // This expects an element node, since other node types have no attribute collection to
             // search.
             XmlAttribute attribute = (XmlAttribute)AttributeByName(AttributesOf(@this), tag);
-            if (attribute == null) throw new App.Faults.XmlNodeLookupException((XmlNode)@this, (string)tag);
+            if (attribute == null) throw new App.Errors.XmlNodeFormatException((XmlNode)@this, (string)tag);
 
             // An attribute that is present but empty returns empty text rather than throwing.
             return (string)ValueOf(attribute);

@@ -1,5 +1,5 @@
 using App.Exporting;
-using App.Forms;
+using Dialogs;
 using App.Import;
 using App.Importing;
 using App.Progress2;
@@ -116,7 +116,7 @@ namespace App.Dialogs
             {
                 return;
             }
-            ImportJob ext = (ImportJob) ((AppFactory) PageStore.Instance().Records()).__nc5eb110000e3de8ffcded9a8();
+            ImportJob ext = (ImportJob) ((AppFactory) PageStore.Instance().Records()).CreateImportJob();
             // The outer finally disposes the job on every exit, including a thrown error.
             try
             {
@@ -169,7 +169,7 @@ namespace App.Dialogs
                     this.Enabled = false;
                     try
                     {
-                        rx.te(str, new ProgressDialog());
+                        rx.Import(str, new ProgressDialog());
                     }
                     finally
                     {
@@ -195,14 +195,14 @@ namespace App.Dialogs
 
         private void ExportSelectedRecord()
         {
-            RecordBrowserForm browser = new RecordBrowserForm();
+            FileSelectDialog browser = new FileSelectDialog();
             // A cancelled browse returns before any export job is created, so there is nothing to
             // dispose.
             if (browser.ShowDialog() == DialogResult.Cancel)
             {
                 return;
             }
-            ExportJobBase job = (ExportJobBase) ((AppFactory) PageStore.Instance().Records()).__ncc440ea1368e292abeee4585(browser.SelectedKey());
+            ExportJobBase job = (ExportJobBase) ((AppFactory) PageStore.Instance().Records()).CreateJob(browser.EnteredText());
             try
             {
                 try

@@ -16,7 +16,6 @@ namespace App.Dialogs
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ListPickerDialog(string[] options)
         {
-            awg(this);
             InitializeComponent();
             foreach (string option in options)
             {

@@ -30,7 +30,6 @@ namespace App.Encoding
 
         public Base32Codec(string base32Digits, char padCharacter)
         {
-            Initialize(this);
             this.base32Digits = base32Digits;
             this.padCharacter = padCharacter;
             this.base32DigitValues = new byte[128];

@@ -42,7 +42,7 @@ namespace App.FileImport
 		{
 			// The file is decoded as code page 1251, and progress is measured in bytes against the
 			// file length.
-			var fileReader = new StreamReader(fileName, Encoding.GetEncoding(1251));
+			var fileReader = new StreamReader(fileName, System.Text.Encoding.GetEncoding(1251));
 			var fileInfo = new FileInfo(fileName);
 			logManager.Start(PayloadLoader.DecodePayloadText(21216), fileInfo.Length);
 			try

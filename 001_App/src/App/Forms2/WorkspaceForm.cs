@@ -27,6 +27,13 @@ namespace App.Forms2
         private System.ComponentModel.IContainer components;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public WorkspaceForm(string searchContext)
+        {
+            this.searchContext = searchContext;
+            InitializeComponent();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void InitItems()
         {
             AddItemRow(PayloadLoader.DecodePayloadText(13676), ViewIndex);

@@ -15,7 +15,7 @@ namespace App.Ftp
     /// </summary>
     internal class FtpClient
     {
-        private static readonly Encoding encoding;
+        private static readonly System.Text.Encoding encoding;
         private static readonly int ioBufSize;
         private static readonly int lineBufSize;
         
@@ -323,7 +323,7 @@ namespace App.Ftp
         static FtpClient()
         {
             // Both command lines and replies use code page 1251.
-            encoding = Encoding.GetEncoding(1251);
+            encoding = System.Text.Encoding.GetEncoding(1251);
             ioBufSize = 51200;
             lineBufSize = 200;
         }

@@ -54,7 +54,7 @@ namespace App.Importing
                         {
                             progress.UpdateDescription(string.Format(PayloadLoader.DecodePayloadText(24634), Path.GetFileName(files[i])));
                             // Per-file progress is discarded; the dialog counts whole files.
-                            session.ImportFile(files[i], new SilentProgressTracker());
+                            session.Import(files[i], new SilentProgressTracker());
                             // Uses i + 1 so the value reaches files.Length after the last file.
                             progress.UpdateValue(i + 1);
                         }

@@ -15,7 +15,6 @@ namespace App.Ini {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IniFile(string filename) {
-            bzb(this);
             this.fileName = filename;
             this.sections = new Dictionary<string, Dictionary<string, string>>();
         }

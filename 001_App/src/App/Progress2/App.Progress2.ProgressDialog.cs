@@ -23,7 +23,6 @@ namespace App.Progress2 {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ProgressDialog() {
-            bxi(this);
             this.InitializeComponent();
             // The delegates are built once here so that each cross-thread call reuses them.
             this.startHandler = new ProgressStartHandler(this.OnStart);

@@ -14,7 +14,6 @@ namespace App.Resources2
         /// </summary>
         public ResourceHolder()
         {
-            Initialize(this);
             Handle = (FileExchangeBase)OpenAdapter(BuildLayer(CreateProvider()));
         }
 

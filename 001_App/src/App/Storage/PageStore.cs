@@ -27,7 +27,6 @@ namespace App.Storage
         //__________________________________________________________________________________________________
         private PageStore()
         {
-            Construct(this);
         }
         public void Initialize()
         {

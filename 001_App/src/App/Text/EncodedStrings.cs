@@ -15,7 +15,6 @@ namespace App.Text
 
         public EncodedStrings()
         {
-            Initialize(this);
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace Export.Columns
             // returns null and the rename throws.
             dt.Columns["NAME"].ColumnName = "COD_TMC";
             dt.Columns["KOLVO"].ColumnName = "KOLVO_PER";
-            TableFileReader.WriteToFile(dt, BuildExportPath());
+            TableFileReader.WriteTable(dt, BuildExportPath());
         }
 
         protected override string GetFileSuffix() => XML_NAME;

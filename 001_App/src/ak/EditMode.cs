@@ -1,0 +1,18 @@
+namespace ak
+{
+    /// <summary>
+    /// The mode a search window opens in; it decides the title, the panels shown and what OK does.
+    /// </summary>
+    public enum EditMode
+    {
+        Unknown,
+        View,
+        Add,
+        Edit,
+        Delete,
+        Confirm,
+        Subtract,
+        Scan,
+        Lookup
+    }
+}
