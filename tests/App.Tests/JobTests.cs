@@ -99,6 +99,23 @@ namespace App.Tests
         }
 
         [Fact]
+        public void SettingsFileLoadsItsOwnRules()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllLines(path, new[] { "early=dropped", "[Exchange] tail", "host =a=b", "port=", "x", "[]", "lost=1" });
+            IniFile ini = new IniFile(path);
+            ini.Load();
+            File.Delete(path);
+            Assert.Equal("a=b", ini.GetValue("Exchange", "host "));
+            Assert.Equal("21", ini.GetValueOrDefault("Exchange", "port", "21"));
+            Assert.Equal("", ini.GetValue("", "early"));
+            Assert.Equal("", ini.GetValue("", "lost"));
+            // A missing file leaves the values as they are.
+            ini.Load();
+            Assert.Equal("a=b", ini.GetValue("Exchange", "host "));
+        }
+
+        [Fact]
         public void WriteTableWritesADbaseFile()
         {
             DataTable table = new DataTable();

@@ -56,6 +56,19 @@ namespace CheckBoxHosting
 
         // drawing
 
+        protected override void Paint(Graphics g, Rectangle bounds, CurrencyManager source, int rowNum, Brush backBrush, Brush foreBrush, bool alignToRight)
+        {
+            g.FillRectangle(backBrush, bounds);
+
+            // An empty cell shows as indeterminate; a bool, number or CheckState gives its state.
+            object value = GetColumnValueAtRow(source, rowNum);
+            CheckState state = CheckState.Indeterminate;
+            if (value != null && value != DBNull.Value)
+                state = (CheckState)Enum.ToObject(typeof(CheckState), value);
+
+            DrawCheckMark(g, bounds, state);
+        }
+
         private void DrawCheckMark(Graphics g, Rectangle bounds, CheckState state)
         {
             int size;
