@@ -86,23 +86,17 @@ namespace App.Tests
         }
 
         [Fact]
-        public void ComboBoxHost_CommitsSelectedItem_AndFormatsIndexedItem()
+        public void ComboBoxHost_EditsTheIndexOfTheCellsItem()
         {
-            ComboBoxHost host = new ComboBoxHost();
-            host.GetComboBox().Items.AddRange(new object[] { 0, 1, 2 });
-            using (GridFixture f = new GridFixture(host, typeof(int), 1))
+            ComboProbe host = new ComboProbe();
+            host.GetComboBox().Items.AddRange(new object[] { "loose", "packed" });
+            using (GridFixture f = new GridFixture(host, typeof(int), 0))
             {
-                Assert.Equal(2, f.EditCell(() =>
-                {
-                    Assert.Equal(1, host.GetComboBox().SelectedIndex);
-                    host.GetComboBox().SelectedIndex = 2;
-                }));
+                Assert.Equal(0, f.EditCell(() => Assert.Equal("loose", host.GetComboBox().SelectedItem)));
+                Assert.Equal(1, f.EditCell(() => host.GetComboBox().SelectedItem = "packed"));
             }
-
-            ComboProbe probe = new ComboProbe();
-            probe.GetComboBox().Items.AddRange(new object[] { "zero", "one", "two" });
-            Assert.Equal("one", probe.Format(1));
-            Assert.Equal(probe.NullText, probe.Format(DBNull.Value));
+            Assert.Equal("packed", host.Format(1));
+            Assert.Equal(host.NullText, host.Format(DBNull.Value));
         }
 
         [Fact]
@@ -134,15 +128,19 @@ namespace App.Tests
         }
 
         [Fact]
-        public void CheckBoxHost_CommitsCheckState()
+        public void CheckBoxHost_EmptyCellOpensIndeterminate_AndStoresCheckStateAsBool()
         {
             CheckBoxHost host = new CheckBoxHost();
-            using (GridFixture f = new GridFixture(host, typeof(bool), false))
-                Assert.Equal(true, f.EditCell(() =>
+            using (GridFixture f = new GridFixture(host, typeof(bool), DBNull.Value))
+            {
+                Assert.Equal(DBNull.Value, f.EditCell(() => Assert.Equal(CheckState.Indeterminate, host.CheckBox.CheckState)));
+                Assert.Equal(true, f.EditCell(() => host.CheckBox.CheckState = CheckState.Checked));
+                Assert.Equal(false, f.EditCell(() =>
                 {
-                    Assert.Equal(CheckState.Unchecked, host.CheckBox.CheckState);
-                    host.CheckBox.CheckState = CheckState.Checked;
+                    Assert.Equal(CheckState.Checked, host.CheckBox.CheckState);
+                    host.CheckBox.CheckState = CheckState.Unchecked;
                 }));
+            }
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace CheckBoxHosting
     {
         // member variables
 
-        private object nullValue = DBNull.Value;
+        private object nullValue = CheckState.Indeterminate;
 
         // properties
         public override object NullValue

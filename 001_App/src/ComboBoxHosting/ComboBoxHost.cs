@@ -35,7 +35,7 @@ namespace ComboBoxHosting
 
         protected override string GetBoundPropertyName()
         {
-            return "SelectedItem";
+            return "SelectedIndex";
         }
 
         protected override string FormatText(object value)
