@@ -2,9 +2,12 @@ using System;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Adapters;
 using App.Ini;
+using App.Progress2;
 using App.SchemaDefaults;
 using App.Storage;
 using App.TableSchemas;
@@ -45,6 +48,25 @@ namespace App.Tests
         private static void SetStore(string field, object value)
         {
             typeof(PageStore).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(PageStore.Instance(), value);
+        }
+
+        [Fact]
+        public void ProgressDialogStartsShowsProgressAndStops()
+        {
+            ProgressDialog dialog = new ProgressDialog();
+            dialog.Start("Importing", 8);
+            Assert.True(dialog.Visible);
+            Assert.Equal("Importing", dialog.Text);
+
+            ProgressBar bar = dialog.Controls.OfType<ProgressBar>().Single();
+            dialog.UpdateDescription("row 3");
+            dialog.UpdateValue(3);
+            Assert.Equal(37, bar.Value);
+            Assert.Equal(100, bar.Maximum);
+            Assert.Contains(dialog.Controls.OfType<Label>(), label => label.Text == "row 3");
+
+            dialog.Stop();
+            Assert.True(dialog.IsDisposed);
         }
 
         [Fact]

@@ -433,7 +433,7 @@ namespace DeviceTools
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetCodeBase(object assemblyName)
         {
-            return ((AssemblyName)assemblyName).CodeBase;
+            return new Uri(((AssemblyName)assemblyName).CodeBase).LocalPath;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

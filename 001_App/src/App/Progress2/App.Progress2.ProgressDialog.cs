@@ -34,7 +34,8 @@ namespace App.Progress2 {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Start(string description, long maxValue) {
             // Invoke runs the handler on the window's thread and blocks the worker until it
-            // returns. The window handle must already exist.
+            // returns. It needs the window handle, which a new dialog gets here.
+            if (!this.IsHandleCreated) this.CreateHandle();
             this.Invoke(this.startHandler, description, maxValue);
         }
 
