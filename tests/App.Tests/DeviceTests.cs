@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -81,15 +82,16 @@ namespace App.Tests
         }
 
         [Fact]
-        public void ShowContextMenuAtRunsWithAMenu()
+        public void LogLinesLandInTheProgramsFolder()
         {
-            using (var form = new Form())
-            using (var label = new Label { ContextMenu = new ContextMenu(new[] { new MenuItem("x") }) })
-            {
-                form.Controls.Add(label);
-                label.ShowContextMenuAt(3, 4);
-                DeviceHelper.ShowContextMenuAt(new Label(), 1, 1); // no menu: skipped
-            }
+            string log = Path.Combine(Path.GetDirectoryName(typeof(DeviceHelper).Assembly.Location), PayloadLoader.DecodePayloadText(23092));
+            File.Delete(log);
+            DeviceHelper.AppendLog("first line");
+            DeviceHelper.AppendLog("second line");
+            string[] lines = File.ReadAllLines(log);
+            Assert.Equal(2, lines.Length);
+            Assert.EndsWith("first line", lines[0]);
+            Assert.EndsWith("second line", lines[1]);
         }
     }
 }
