@@ -20,6 +20,11 @@ namespace WelveMexCustomSetupLib
     string appPath;
 
     /// <summary>
+    /// What stopped the last install task, or null when the application manager ran
+    /// </summary>
+    Exception taskError;
+
+    /// <summary>
     /// Holds components created in InitializeComponent so Dispose can release them.
     /// </summary>
     private IContainer components;
@@ -61,6 +66,7 @@ namespace WelveMexCustomSetupLib
         // The default (unnamed) value of the App Paths key holds the full path of the executable;
         // a key without that value makes GetValue return null and ToString throw here.
         appPath = key.GetValue(null).ToString();
+        key.Close();
         // appPath should never be null at this point, but
         // let's check it anyway out of due diligance
         if (appPath != null)
@@ -74,6 +80,10 @@ namespace WelveMexCustomSetupLib
           
           // wait for thread to signal AutoResetEvent
           param.Reset.WaitOne();
+          reset.Close();
+          // A runtime that did not install stops the setup before the application is handed on
+          if (taskError != null)
+            throw new Exception("Application manager did not run with " + param.IniFile, taskError);
           
           // Now the second ini file
           reset = new AutoResetEvent(false);
@@ -84,6 +94,9 @@ namespace WelveMexCustomSetupLib
           
           // wait for thread to signal
           param.Reset.WaitOne();
+          reset.Close();
+          if (taskError != null)
+            throw new Exception("Application manager did not run with " + param.IniFile, taskError);
         }
       }
       else
@@ -107,25 +120,37 @@ namespace WelveMexCustomSetupLib
       string args = "\"" + Context.Parameters["targetdir"] + param.IniFile + "\"";
 
       Process p = new Process();
-      p.StartInfo.FileName = appPath;
-      p.StartInfo.Arguments = args;
-
-      // Kickoff installer in ceappmgr
-      p.Start();
-
-      // Since this installation requires user input, 
-      // check every second whether the process has exited
-      while (!p.HasExited)
+      try
       {
-        // sleep 1 second
-        delay = 1000;
-        // Polling at one-second intervals keeps the worker alive for as long as the user takes
-        // with the application manager's prompts.
-        Thread.Sleep(delay);
+        p.StartInfo.FileName = appPath;
+        p.StartInfo.Arguments = args;
+
+        // Kickoff installer in ceappmgr
+        p.Start();
+
+        // Since this installation requires user input, 
+        // check every second whether the process has exited
+        while (!p.HasExited)
+        {
+          // sleep 1 second
+          delay = 1000;
+          // Polling at one-second intervals keeps the worker alive for as long as the user takes
+          // with the application manager's prompts.
+          Thread.Sleep(delay);
+        }
       }
-      // signal awaiting parent thread that we are done with
-      // our installation activity
-      reset.Set();
+      catch (Exception e)
+      {
+        // Handed to Commit, which reports it; thrown here it would end the setup process
+        taskError = e;
+      }
+      finally
+      {
+        p.Dispose();
+        // signal awaiting parent thread that we are done with
+        // our installation activity
+        reset.Set();
+      }
     }
 
     /// <summary>

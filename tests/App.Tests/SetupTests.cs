@@ -73,5 +73,17 @@ namespace App.Tests
             Assert.Equal("ActiveSync Not Installed", ex.Message);
             Assert.False(File.Exists(log));
         }
+
+        [Fact]
+        public void Commit_WhenTheApplicationManagerCannotStart_ThrowsBeforeTheSecondFile()
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(KeyPath))
+                key.SetValue(null, StandIn() + ".missing");
+
+            var ex = Assert.Throws<Exception>(() => RunSetup());
+
+            Assert.Contains("NETCF.ini", ex.Message);
+            Assert.NotNull(ex.InnerException);
+        }
     }
 }
