@@ -2,7 +2,8 @@
  * Stand-in for the handheld's coredll.dll (the Windows CE core API), for running the program off the
  * device. It holds only the entry points the program calls:
  *   KernelIoControl, GetActiveWindow            (DeviceTools.DeviceHelper)
- *   DrawText, GetDC, SelectObject               (TextMeasurement.TextMeasurer)
+ *   DrawText, GetDC, ReleaseDC, SelectObject,   (TextMeasurement.TextMeasurer)
+ *   DeleteObject
  * Each answers from its arguments and this machine. Built by 001_App/App.csproj as libcoredll.so.
  */
 
@@ -215,12 +216,12 @@ int32_t DrawText(void *hdc, const char *text, int32_t count, RECT *rect, uint32_
     return l.lines * CELL_HEIGHT;
 }
 
-/* ---- GetDC / SelectObject -------------------------------------------------------------------- */
+/* ---- GetDC / ReleaseDC / SelectObject / DeleteObject ----------------------------------------- */
 
 /*
  * Mono's Graphics.FromHdc hands the HDC to libgdiplus, which takes it for one of its own Graphics
  * (GpGraphics*). So the DC given out is a libgdiplus Graphics on a small bitmap, made once for the
- * process (the program never releases a DC), from the libgdiplus that System.Drawing loaded.
+ * process and kept when it is released, from the libgdiplus that System.Drawing loaded.
  */
 typedef int (*GdiplusStartupFn)(uintptr_t *, const void *, void *);
 typedef int (*CreateBitmapFn)(int, int, int, int, unsigned char *, void **);
@@ -295,4 +296,37 @@ void *SelectObject(void *hdc, void *obj)
     selections[i].selected = obj;
     pthread_mutex_unlock(&selections_lock);
     return previous;
+}
+
+/* Releasing the DC forgets what was selected into it, so the next GetDC starts as the first did. */
+int32_t ReleaseDC(void *hwnd, void *hdc)
+{
+    int i;
+
+    (void)hwnd;
+    if (hdc == NULL || hdc != screen_dc)
+        return 0;
+    pthread_mutex_lock(&selections_lock);
+    for (i = 0; i < MAX_DCS; i++)
+        if (selections[i].dc == hdc)
+            selections[i].dc = selections[i].selected = NULL;
+    pthread_mutex_unlock(&selections_lock);
+    return 1;
+}
+
+/*
+ * Under Mono, Font.ToHfont hands out the font's own libgdiplus object, which the Font frees when it
+ * is disposed, so nothing is freed here. As on the device, an object still selected into a DC is
+ * not deleted (0).
+ */
+int32_t DeleteObject(void *obj)
+{
+    int i, deleted = obj != NULL;
+
+    pthread_mutex_lock(&selections_lock);
+    for (i = 0; i < MAX_DCS; i++)
+        if (selections[i].dc != NULL && selections[i].selected == obj)
+            deleted = 0;
+    pthread_mutex_unlock(&selections_lock);
+    return deleted;
 }

@@ -3,9 +3,12 @@ using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using Adapters;
+using App.Ftp;
 using App.Ini;
 using App.Progress2;
 using App.SchemaDefaults;
@@ -178,6 +181,20 @@ namespace App.Tests
             Assert.Equal(" Хлеб 2.5720240309T", dos.GetString(file, headerLength, recordLength));
             Assert.Equal(" ab  10.0         F", dos.GetString(file, headerLength + recordLength, recordLength));
             Assert.Equal(0x1A, file[file.Length - 1]);
+        }
+
+        [Fact]
+        public void FtpClientThatFailedToConnectStaysDisconnected()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            FtpClient client = new FtpClient();
+            Assert.ThrowsAny<Exception>(() => client.Connect2(IPAddress.Loopback.ToString(), port, "secret"));
+            // The client's own "not connected" error, not a call on a stream that never opened.
+            Assert.Throws<Exception>(() => client.ExecuteCommand(""));
         }
     }
 }

@@ -130,50 +130,58 @@ namespace Adapters
 
             dt.BeginLoadData();
 
-            for (int j = 0; j < pin_RowCount; j++)
+            // The file is closed even when a field fails to parse.
+            try
             {
-                //删除标志
-                fs_Table.ReadByte();
-                // The deletion flag byte read above is ignored, so rows marked deleted are loaded
-                // as well.
-                fs_Table.Read(pnw_RowData, 0, pnw_RowData.Length);
-                DataRow ctrlRow = dt.NewRow();
-                int pin_Offset = 0;
-                for (int i = 0; i < pin_ColumnCount; i++)
+                for (int j = 0; j < pin_RowCount; j++)
                 {
-                    // Field values use code page 866 while names use Encoding.Default. A field
-                    // that is all NULs or spaces ends up empty.
-                    string dataValue = Encoding.GetEncoding(866).GetString(pnw_RowData, pin_Offset, pnw_DataRecordLength[i]).TrimEnd(new char[] { '\0' }).TrimEnd(new char[] { ' ' });
-                    pin_Offset += pnw_DataRecordLength[i];
-
-                    string pch_Type = pch_FieldType[i];
-                    // Empty fields become DBNull before any parsing, so the parsers never see an
-                    // empty string.
-                    if (dataValue == "")
-                        ctrlRow[i] = DBNull.Value;
-                    else if (pch_Type == PayloadLoader.DecodePayloadText(4278))
-                        ctrlRow[i] = dataValue == PayloadLoader.DecodePayloadText(4302);
-                    else if (pch_Type == PayloadLoader.DecodePayloadText(4284))
-                        ctrlRow[i] = DateTime.ParseExact(dataValue, PayloadLoader.DecodePayloadText(4308), dateInfo);
-                    else if (pch_Type == PayloadLoader.DecodePayloadText(4290))
+                    //删除标志
+                    int pin_DeletionFlag = fs_Table.ReadByte();
+                    fs_Table.Read(pnw_RowData, 0, pnw_RowData.Length);
+                    // A record marked deleted ('*') is read past and not loaded.
+                    if (pin_DeletionFlag == '*')
+                        continue;
+                    DataRow ctrlRow = dt.NewRow();
+                    int pin_Offset = 0;
+                    for (int i = 0; i < pin_ColumnCount; i++)
                     {
-                        if (pnw_DecimalCount[i] != 0)
-                            ctrlRow[i] = decimal.Parse(dataValue, numberInfo);
-                        else
-                            ctrlRow[i] = int.Parse(dataValue, numberInfo);
-                    }
-                    else if (pch_Type == PayloadLoader.DecodePayloadText(4296))
-                        ctrlRow[i] = double.Parse(dataValue, numberInfo);
-                    else
-                        ctrlRow[i] = dataValue;
-                }
+                        // Field values use code page 866 while names use Encoding.Default. A field
+                        // that is all NULs or spaces ends up empty.
+                        string dataValue = Encoding.GetEncoding(866).GetString(pnw_RowData, pin_Offset, pnw_DataRecordLength[i]).TrimEnd(new char[] { '\0' }).TrimEnd(new char[] { ' ' });
+                        pin_Offset += pnw_DataRecordLength[i];
 
-                dt.Rows.Add(ctrlRow);
-                // Keeps the UI responsive while large files load.
-                Application.DoEvents();
+                        string pch_Type = pch_FieldType[i];
+                        // Empty fields become DBNull before any parsing, so the parsers never see an
+                        // empty string.
+                        if (dataValue == "")
+                            ctrlRow[i] = DBNull.Value;
+                        else if (pch_Type == PayloadLoader.DecodePayloadText(4278))
+                            ctrlRow[i] = dataValue == PayloadLoader.DecodePayloadText(4302);
+                        else if (pch_Type == PayloadLoader.DecodePayloadText(4284))
+                            ctrlRow[i] = DateTime.ParseExact(dataValue, PayloadLoader.DecodePayloadText(4308), dateInfo);
+                        else if (pch_Type == PayloadLoader.DecodePayloadText(4290))
+                        {
+                            if (pnw_DecimalCount[i] != 0)
+                                ctrlRow[i] = decimal.Parse(dataValue, numberInfo);
+                            else
+                                ctrlRow[i] = int.Parse(dataValue, numberInfo);
+                        }
+                        else if (pch_Type == PayloadLoader.DecodePayloadText(4296))
+                            ctrlRow[i] = double.Parse(dataValue, numberInfo);
+                        else
+                            ctrlRow[i] = dataValue;
+                    }
+
+                    dt.Rows.Add(ctrlRow);
+                    // Keeps the UI responsive while large files load.
+                    Application.DoEvents();
+                }
+                dt.EndLoadData();
             }
-            dt.EndLoadData();
-            fs_Table.Close();
+            finally
+            {
+                fs_Table.Close();
+            }
             return dt;
 
         }

@@ -184,12 +184,18 @@ namespace DeviceTools
             // earlier lines are kept.
             System.IO.FileStream stream = new System.IO.FileStream(logPath, System.IO.FileMode.Append);
             System.IO.StreamWriter writer = new System.IO.StreamWriter(stream);
-            DateTime now = GetNow();
-            // Each line is the formatted local time, a separator, then the message.
-            WriteLineTo(writer, ConcatStrings(now.ToString(Resources2.PayloadLoader.DecodePayloadText(22948)), Resources2.PayloadLoader.DecodePayloadText(22984), message));
-            // Closing the writer also closes the file stream, so each call opens and releases the
-            // file on its own.
-            CloseWriter(writer);
+            try
+            {
+                DateTime now = GetNow();
+                // Each line is the formatted local time, a separator, then the message.
+                WriteLineTo(writer, ConcatStrings(now.ToString(Resources2.PayloadLoader.DecodePayloadText(22948)), Resources2.PayloadLoader.DecodePayloadText(22984), message));
+            }
+            finally
+            {
+                // Closing the writer also closes the file stream, so each call opens and releases
+                // the file on its own, even when the line fails.
+                CloseWriter(writer);
+            }
         }
         #endregion
 

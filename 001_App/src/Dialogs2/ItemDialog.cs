@@ -36,6 +36,7 @@ namespace Dialogs2
                     {
                         var form = new Lookup.SearchForm(ak.EditMode.Unknown, string.Empty);
                         form.ShowDialog();
+                        form.Dispose();
                         // Gives focus back to this menu once the modal dialog closes.
                         this.Activate();
                         break;
@@ -51,6 +52,7 @@ namespace Dialogs2
                             Application.DoEvents();
                             var form = new DataBrowser.TableBrowserForm();
                             form.ShowDialog();
+                            form.Dispose();
                             this.Activate();
                         }
                         finally

@@ -466,6 +466,7 @@ namespace Lookup
             // The report is modal, so counting resumes only after it is closed.
             ReportForm report = new ReportForm(this.pageName, true);
             report.ShowDialog();
+            report.Dispose();
         }
 
         private void SearchTextBox_KeyDown(object sender, KeyEventArgs e)

@@ -90,6 +90,23 @@ namespace TextMeasurement
         private static extern IntPtr SelectObject(IntPtr hDC, IntPtr handle);
 
         /// <summary>
+        /// Windows API function to release a window drawing context.
+        /// </summary>
+        /// <param name="hWnd">Window handle the context was taken from.</param>
+        /// <param name="hDC">Drawing context.</param>
+        /// <returns>Zero if the context was not released.</returns>
+        [DllImport("coredll.dll", EntryPoint = "ReleaseDC")]
+        private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
+        /// <summary>
+        /// Windows API function to delete a drawing object.
+        /// </summary>
+        /// <param name="handle">Drawing object handle (a pen, a brush or a font..).</param>
+        /// <returns>Zero if error occured.</returns>
+        [DllImport("coredll.dll", EntryPoint = "DeleteObject")]
+        private static extern int DeleteObject(IntPtr handle);
+
+        /// <summary>
         /// Calculates text extent for a drawing artefact.
         /// </summary>
         /// <param name="graphics">
@@ -169,9 +186,11 @@ namespace TextMeasurement
             }
             finally
             {
-                // The Graphics is disposed even when measuring throws, and the exception still
-                // propagates.
+                // The Graphics, the window DC and the font handle are released even when measuring
+                // throws, and the exception still propagates.
                 if (g != null) ReleaseResource(g);
+                ReleaseDC(GetControlHandle(control), dc);
+                DeleteObject(font);
             }
             return size;
         }

@@ -282,9 +282,12 @@ namespace App.Data
             Execute(PayloadLoader.DecodePayloadText(22232), null);
 
             command = CreateCommand2();
-            command.CommandText = PayloadLoader.DecodePayloadText(22306);
+            command.CommandText = queryText;
 
-            return command.ExecuteScalar().ToString();
+            using (command)
+            {
+                return command.ExecuteScalar().ToString();
+            }
         }
 
         public string QueryScalar(string queryText)
@@ -357,17 +360,18 @@ namespace App.Data
 
             // Statements run one by one. If one fails, the rest are skipped, and those already run
             // stay applied unless a transaction is open.
-            SQLiteCommand dataBaseCommand = CreateCommand2();
-
-            for (int index = 0; index < sqlCommands.Length; index += 1)
+            using (SQLiteCommand dataBaseCommand = CreateCommand2())
             {
-                sqlCommand = sqlCommands[index];
-                dataBaseCommand.CommandText = sqlCommand.Trim();
-
-                // Empty pieces come from a trailing ';' or from whitespace between separators.
-                if (dataBaseCommand.CommandText != string.Empty)
+                for (int index = 0; index < sqlCommands.Length; index += 1)
                 {
-                    dataBaseCommand.ExecuteNonQuery();
+                    sqlCommand = sqlCommands[index];
+                    dataBaseCommand.CommandText = sqlCommand.Trim();
+
+                    // Empty pieces come from a trailing ';' or from whitespace between separators.
+                    if (dataBaseCommand.CommandText != string.Empty)
+                    {
+                        dataBaseCommand.ExecuteNonQuery();
+                    }
                 }
             }
         }

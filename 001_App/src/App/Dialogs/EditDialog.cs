@@ -196,13 +196,15 @@ namespace App.Dialogs
         private void ExportSelectedRecord()
         {
             FileSelectDialog browser = new FileSelectDialog();
-            // A cancelled browse returns before any export job is created, so there is nothing to
-            // dispose.
+            // A cancelled browse returns before any export job is created, so only the browser is
+            // disposed.
             if (browser.ShowDialog() == DialogResult.Cancel)
             {
+                browser.Dispose();
                 return;
             }
             ExportJobBase job = (ExportJobBase) ((AppFactory) PageStore.Instance().Records()).CreateJob(browser.EnteredText());
+            browser.Dispose();
             try
             {
                 try

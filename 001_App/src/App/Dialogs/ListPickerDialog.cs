@@ -40,15 +40,19 @@ namespace App.Dialogs
         public static int ShowPicker(object options, object header)
         {
             // options must be a string[], or the cast throws InvalidCastException.
-            ListPickerDialog dialog = new ListPickerDialog((string[])options);
-            // Only Cancel maps to -1. Any other result returns the list selection.
-            if (dialog.ShowDialog() == DialogResult.Cancel)
+            using (ListPickerDialog dialog = new ListPickerDialog((string[])options))
             {
-                return -1;
-            }
+                // The caller's header is the dialog's title.
+                dialog.Text = (string)header;
+                // Only Cancel maps to -1. Any other result returns the list selection.
+                if (dialog.ShowDialog() == DialogResult.Cancel)
+                {
+                    return -1;
+                }
 
-            // Picking the third entry returns 2.
-            return dialog.optionsListBox.SelectedIndex;
+                // Picking the third entry returns 2.
+                return dialog.optionsListBox.SelectedIndex;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

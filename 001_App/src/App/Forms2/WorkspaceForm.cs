@@ -72,6 +72,7 @@ namespace App.Forms2
             // searchContext.
             SearchForm searchForm = new SearchForm(mode, searchContext);
             searchForm.ShowDialog();
+            searchForm.Dispose();
 
             // Brings this form back to the front once the modal window has closed.
             Activate();

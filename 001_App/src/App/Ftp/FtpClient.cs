@@ -25,7 +25,7 @@ namespace App.Ftp
         /// <summary>
         /// Does nothing if already connected. If the string is not an IP literal, or connecting to
         /// it fails, the same string is tried again as a host name. Login runs before returning and
-        /// throws if it is refused.
+        /// throws if it is refused; a failed connect or login leaves the client disconnected.
         /// </summary>
         public void Connect2(string ip, int port, string password)
         {
@@ -38,17 +38,25 @@ namespace App.Ftp
 
             try
             {
-                System.Net.IPAddress ipAddress = System.Net.IPAddress.Parse(ip);
-                client.Connect(ipAddress, port);
+                try
+                {
+                    System.Net.IPAddress ipAddress = System.Net.IPAddress.Parse(ip);
+                    client.Connect(ipAddress, port);
+                }
+                catch (Exception)
+                {
+                    client.Connect(ip, port);
+                }
+
+                stream = client.GetStream();
+
+                Login(password);
             }
             catch (Exception)
             {
-                client.Connect(ip, port);
+                Disconnect();
+                throw;
             }
-
-            stream = client.GetStream();
-
-            Login(password);
         }
         
         public void Disconnect()
@@ -146,11 +154,16 @@ namespace App.Ftp
             }
 
             var fileStream = new FileStream(filePath, FileMode.Create);
-            // If the connection closes early, the copy stops without an error and the file is
-            // shorter than announced.
-            PassiveMode(stream, fileStream, fileSize);
-
-            fileStream.Close();
+            try
+            {
+                // If the connection closes early, the copy stops without an error and the file is
+                // shorter than announced.
+                PassiveMode(stream, fileStream, fileSize);
+            }
+            finally
+            {
+                fileStream.Close();
+            }
         }
 
         public void UploadFileToServer(string filePath, string fileName)
@@ -165,31 +178,35 @@ namespace App.Ftp
             }
 
             fileStream = new FileStream(filePath, FileMode.Open);
-
-            // The name and the length go in one argument. The bytes are sent straight after,
-            // without waiting for a reply. The server then replies with the size it stored, which
-            // must match the local length.
-            SendLine(FtpCommands.StoreCommand, fileName + PayloadLoader.DecodePayloadText(25392) + fileStream.Length.ToString());
-            // The cast limits uploads to int.MaxValue bytes.
-            PassiveMode(fileStream, stream, (int)fileStream.Length);
-
-            line = ReadResponse();
-            responseValues = SeparateForCodeResp(line, FtpCommands.StoreCommand);
-
-            if (responseValues[0] != FtpCommands.OkReplyCode)
+            try
             {
-                throw new Exception(PayloadLoader.DecodePayloadText(25398));
-            }
-            if (responseValues.Length < 2)
-            {
-                throw new Exception(PayloadLoader.DecodePayloadText(25438));
-            }
-            if (int.Parse(responseValues[1]) != fileStream.Length)
-            {
-                throw new Exception(PayloadLoader.DecodePayloadText(25492));
-            }
+                // The name and the length go in one argument. The bytes are sent straight after,
+                // without waiting for a reply. The server then replies with the size it stored, which
+                // must match the local length.
+                SendLine(FtpCommands.StoreCommand, fileName + PayloadLoader.DecodePayloadText(25392) + fileStream.Length.ToString());
+                // The cast limits uploads to int.MaxValue bytes.
+                PassiveMode(fileStream, stream, (int)fileStream.Length);
 
-            fileStream.Close();
+                line = ReadResponse();
+                responseValues = SeparateForCodeResp(line, FtpCommands.StoreCommand);
+
+                if (responseValues[0] != FtpCommands.OkReplyCode)
+                {
+                    throw new Exception(PayloadLoader.DecodePayloadText(25398));
+                }
+                if (responseValues.Length < 2)
+                {
+                    throw new Exception(PayloadLoader.DecodePayloadText(25438));
+                }
+                if (int.Parse(responseValues[1]) != fileStream.Length)
+                {
+                    throw new Exception(PayloadLoader.DecodePayloadText(25492));
+                }
+            }
+            finally
+            {
+                fileStream.Close();
+            }
         }
 
         private void Login(string password)

@@ -24,6 +24,7 @@ namespace App.Splash {
       AppUi.MainForm mainForm = new AppUi.MainForm();
       mainForm.Activated += new System.EventHandler(this.OnMainFormActivated);
       mainForm.ShowDialog();
+      mainForm.Dispose();
     }
 
     private void OnControlClick(object sender, System.EventArgs e) {

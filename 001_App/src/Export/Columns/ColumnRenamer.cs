@@ -24,7 +24,10 @@ namespace Export.Columns
             // returns null and the rename throws.
             dt.Columns["NAME"].ColumnName = "COD_TMC";
             dt.Columns["KOLVO"].ColumnName = "KOLVO_PER";
-            TableFileReader.WriteTable(dt, BuildExportPath());
+            string path = BuildExportPath();
+            TableFileReader.WriteTable(dt, path);
+            // Hands the written file on, as the other exports do.
+            Handle.AfterExport(path);
         }
 
         protected override string GetFileSuffix() => XML_NAME;

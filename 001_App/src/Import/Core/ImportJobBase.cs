@@ -39,10 +39,10 @@ namespace Import.Core
 
         private string GetNameWithoutExtension(string path)
         {
-            string extension = GetFileExtension();
+            string extension = GetFileExtension().TrimStart('*');
             string name = Path.GetFileName(path);
             // The extension is stripped only on an exact, case-sensitive suffix match. With
-            // ".dat", "C:\in\scan.dat" gives "scan".
+            // "*.dat", "C:\in\scan.dat" gives "scan".
             if (path.EndsWith(extension))
             {
                 name = name.Substring(0, name.Length - extension.Length);
