@@ -1,7 +1,7 @@
 /*
  * Stand-in for the handheld's aygshell (Windows CE shell helpers), for running the program off the
  * device. It holds only the entry point the program calls: SHRecognizeGesture
- * (DeviceTools.DeviceHelper.ShowContextMenuAt). Built by 001_App/App.csproj as libaygshell.so.
+ * (DeviceTools.DeviceHelper.ShowContextMenuAt). Built by App/App.csproj as libaygshell.so.
  */
 
 #include <stdint.h>

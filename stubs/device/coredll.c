@@ -4,7 +4,7 @@
  *   KernelIoControl, GetActiveWindow            (DeviceTools.DeviceHelper)
  *   DrawText, GetDC, ReleaseDC, SelectObject,   (TextMeasurement.TextMeasurer)
  *   DeleteObject
- * Each answers from its arguments and this machine. Built by 001_App/App.csproj as libcoredll.so.
+ * Each answers from its arguments and this machine. Built by App/App.csproj as libcoredll.so.
  */
 
 #include <ctype.h>
