@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using CheckBoxHosting;
 using ComboBoxHosting;
-using d;
+using GridHosting;
 using DateTimePickerHosting;
 using NumericUpDownHosting;
 using TextBoxHosting;

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using d;
+using GridHosting;
 
 namespace DateTimePickerHosting
 {

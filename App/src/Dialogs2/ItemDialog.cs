@@ -34,7 +34,7 @@ namespace Dialogs2
             {
                 case ItemDialog.ItemEditCatalog:
                     {
-                        var form = new Lookup.SearchForm(ak.EditMode.Unknown, string.Empty);
+                        var form = new Lookup.SearchForm(Lookup.EditMode.Unknown, string.Empty);
                         form.ShowDialog();
                         form.Dispose();
                         // Gives focus back to this menu once the modal dialog closes.

@@ -24,7 +24,7 @@ namespace Lookup
         private const double DefaultQuantity = 1;
         private const int MaxQuantityDigits = 4;
         private const int QuantityDecimals = 3;
-        private ak.EditMode mode;
+        private EditMode mode;
         private string pageName;
         private string itemKey;
         private string itemCode;
@@ -53,7 +53,7 @@ namespace Lookup
         private System.Windows.Forms.Label expectedQuantityLabel;
         private System.Windows.Forms.Label notFoundLabel;
 
-        public SearchForm(ak.EditMode mode, string pageName) : base()
+        public SearchForm(EditMode mode, string pageName) : base()
         {
             IniFile settings;
             string appDirectory;
@@ -194,21 +194,21 @@ namespace Lookup
                 this.detailsPanel.Controls.Add(controls[index]);
         }
 
-        private void SetMode(ak.EditMode mode)
+        private void SetMode(EditMode mode)
         {
             this.mode = mode;
             this.UpdateTitle();
 
             // Only Subtract changes the sign label. Other modes keep the text set in
             // InitializeComponent.
-            if (this.mode == ak.EditMode.Subtract)
+            if (this.mode == EditMode.Subtract)
                 this.signLabel.Text = PayloadLoader.DecodePayloadText(11962);
 
             // The quantity can be edited only in Add and Subtract. In the other modes it stays at
             // DefaultQuantity.
             this.quantityTextBox.ReadOnly = !this.IsQuantityMode();
             // In Scan there is no OK button, because the quantity is applied on load.
-            this.okButton.Visible = this.mode != ak.EditMode.Scan;
+            this.okButton.Visible = this.mode != EditMode.Scan;
         }
 
         private void ProcessInput()
@@ -307,7 +307,7 @@ namespace Lookup
 
                 this.detailsPanel.Visible = true;
 
-                if (this.mode != ak.EditMode.Lookup)
+                if (this.mode != EditMode.Lookup)
                 {
                     DataTable records = (DataTable)PageStore.Instance().Session().QueryTableWithParams(PayloadLoader.DecodePayloadText(12318), new object[] { this.pageName, searchText });
                     // This text is shown when the item has no record on the count sheet.
@@ -356,7 +356,7 @@ namespace Lookup
         private void ApplyQuantity()
         {
             // Lookup never writes a count. Applying only clears the form.
-            if (this.mode == ak.EditMode.Lookup)
+            if (this.mode == EditMode.Lookup)
             {
                 this.ClearForm();
                 return;
@@ -386,7 +386,7 @@ namespace Lookup
 
             // The sign is flipped only after the zero check, so Subtract stores a negative
             // quantity, such as -3 for an entry of 3.
-            if (this.mode == ak.EditMode.Subtract)
+            if (this.mode == EditMode.Subtract)
                 quantity = -quantity;
 
             // When either requirement fails, the entry is dropped without a message and the form
@@ -425,27 +425,27 @@ namespace Lookup
 
         private bool IsAutoApplyMode()
         {
-            return this.mode == ak.EditMode.Scan || this.mode == ak.EditMode.Lookup;
+            return this.mode == EditMode.Scan || this.mode == EditMode.Lookup;
         }
 
         private bool IsQuantityMode()
         {
-            return this.mode == ak.EditMode.Add || this.mode == ak.EditMode.Subtract;
+            return this.mode == EditMode.Add || this.mode == EditMode.Subtract;
         }
 
-        private string GetModeTitle(ak.EditMode mode)
+        private string GetModeTitle(EditMode mode)
         {
             switch (mode)
             {
-                case ak.EditMode.Confirm:
+                case EditMode.Confirm:
                     return PayloadLoader.DecodePayloadText(12976);
-                case ak.EditMode.Add:
+                case EditMode.Add:
                     return PayloadLoader.DecodePayloadText(12994);
-                case ak.EditMode.Subtract:
+                case EditMode.Subtract:
                     return PayloadLoader.DecodePayloadText(13020);
-                case ak.EditMode.Scan:
+                case EditMode.Scan:
                     return PayloadLoader.DecodePayloadText(13050);
-                case ak.EditMode.Lookup:
+                case EditMode.Lookup:
                     return PayloadLoader.DecodePayloadText(13084);
                 default:
                     return "";

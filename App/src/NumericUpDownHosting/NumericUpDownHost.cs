@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using d;
+using GridHosting;
 
 namespace NumericUpDownHosting
 {

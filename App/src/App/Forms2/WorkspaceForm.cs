@@ -1,5 +1,4 @@
 using App.Ui;
-using ak;
 using Lookup;
 using Resources2;
 using System.Windows.Forms;

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 
-namespace d
+namespace GridHosting
 {
     /// <summary>
     /// Grid column that edits its cells through a hosted control, moving the value in and out

@@ -1,4 +1,4 @@
-namespace ak
+namespace Lookup
 {
     /// <summary>
     /// The mode a search window opens in; it decides the title, the panels shown and what OK does.
