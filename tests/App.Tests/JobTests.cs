@@ -192,7 +192,7 @@ namespace App.Tests
             listener.Stop();
 
             FtpClient client = new FtpClient();
-            Assert.ThrowsAny<Exception>(() => client.Connect2(IPAddress.Loopback.ToString(), port, "secret"));
+            Assert.ThrowsAny<Exception>(() => client.Connect(IPAddress.Loopback.ToString(), port, "secret"));
             // The client's own "not connected" error, not a call on a stream that never opened.
             Assert.Throws<Exception>(() => client.ExecuteCommand(""));
         }

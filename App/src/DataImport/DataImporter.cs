@@ -124,7 +124,7 @@ namespace DataImport
             ((IProgressReporter)progress).Start((string)title, maximum);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void BeginTransaction(object database) => ((SqliteDatabase)database).BeginTransaction2();
+        internal static void BeginTransaction(object database) => ((SqliteDatabase)database).BeginTransaction();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetRowAt(object rows, int index) => ((DataRowCollection)rows)[index];

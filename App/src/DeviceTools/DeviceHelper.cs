@@ -266,7 +266,7 @@ namespace DeviceTools
 
             // The gesture recognizer works in screen coordinates, while ContextMenu.Show below
             // takes the original point relative to the control.
-            System.Drawing.Point pt = PointToScreen2(control, new System.Drawing.Point(x, y)); //Get screen coordinates
+            System.Drawing.Point pt = PointToScreen(control, new System.Drawing.Point(x, y)); //Get screen coordinates
 
             var info = new RecognizerInfo();
             info.Size = GetSizeOf(GetTypeFromHandle(typeof(RecognizerInfo).TypeHandle));
@@ -468,7 +468,7 @@ namespace DeviceTools
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static Point PointToScreen2(object control, Point point)
+        internal static Point PointToScreen(object control, Point point)
         {
             return ((Control)control).PointToScreen(point);
         }

@@ -57,7 +57,7 @@ namespace FileExchange
             int port = int.Parse(ini.GetValueOrDefault(PayloadLoader.DecodePayloadText(7204), PayloadLoader.DecodePayloadText(7220), EncodedStrings.NoticeText));
             string account = ini.GetValue(PayloadLoader.DecodePayloadText(7248), PayloadLoader.DecodePayloadText(7264));
             ftpClient = new FtpClient();
-            ftpClient.Connect2(host, port, account);
+            ftpClient.Connect(host, port, account);
         }
         #endregion 移行前
         #region Import

@@ -97,9 +97,9 @@ namespace App.Data
             var connection = new SQLiteConnection(PayloadLoader.DecodePayloadText(21950) + _dbPath);
             connection.Open();
             _dbConnection = connection;
-            // This must follow the assignment to _dbConnection, because CreateCommand2 reads
+            // This must follow the assignment to _dbConnection, because CreateCommand reads
             // Connection.
-            _dbCommand = CreateCommand2();
+            _dbCommand = CreateCommand();
 
             if (Directory.Exists(PayloadLoader.DecodePayloadText(21982)))
             {
@@ -160,7 +160,7 @@ namespace App.Data
         /// Инициализирует и создает команду.
         /// </summary>
         /// <returns>SQLiteCommand: Команду созданную из текущего подключения.</returns>
-        public SQLiteCommand CreateCommand2()
+        public SQLiteCommand CreateCommand()
         {
             // This requires an open connection; otherwise Connection is null.
             var command = (SQLiteCommand)Connection.CreateCommand();
@@ -174,7 +174,7 @@ namespace App.Data
         /// Увеличение глубины транзакции. Если глубина транзакции была равна 0, то 
         /// создает объект транзакции.
         /// </summary>
-        public void BeginTransaction2()
+        public void BeginTransaction()
         {
             // Only the outermost call starts a real transaction. Nested calls just deepen the
             // count.
@@ -281,7 +281,7 @@ namespace App.Data
 
             Execute(PayloadLoader.DecodePayloadText(22232), null);
 
-            command = CreateCommand2();
+            command = CreateCommand();
             command.CommandText = queryText;
 
             using (command)
@@ -360,7 +360,7 @@ namespace App.Data
 
             // Statements run one by one. If one fails, the rest are skipped, and those already run
             // stay applied unless a transaction is open.
-            using (SQLiteCommand dataBaseCommand = CreateCommand2())
+            using (SQLiteCommand dataBaseCommand = CreateCommand())
             {
                 for (int index = 0; index < sqlCommands.Length; index += 1)
                 {

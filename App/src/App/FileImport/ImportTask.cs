@@ -48,7 +48,7 @@ namespace App.FileImport
 			try
 			{
 				SqliteDatabase database = PageStore.Instance().Session();
-				database.BeginTransaction2();
+				database.BeginTransaction();
 				try
 				{
 					logManager.UpdateDescription(PayloadLoader.DecodePayloadText(21248));
@@ -97,7 +97,7 @@ namespace App.FileImport
 						if (i % DefaultTimeoutMs == 0)
 						{
 							database.CommitTransaction();
-							database.BeginTransaction2();
+							database.BeginTransaction();
 						}
 
 						if (limit != -1 && i >= limit)

@@ -27,7 +27,7 @@ namespace App.Ftp
         /// it fails, the same string is tried again as a host name. Login runs before returning and
         /// throws if it is refused; a failed connect or login leaves the client disconnected.
         /// </summary>
-        public void Connect2(string ip, int port, string password)
+        public void Connect(string ip, int port, string password)
         {
             if (IsConnected)
             {

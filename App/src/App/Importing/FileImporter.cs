@@ -46,7 +46,7 @@ namespace App.Importing
 
                 try
                 {
-                    PageStore.Instance().Session().BeginTransaction2();
+                    PageStore.Instance().Session().BeginTransaction();
 
                     try
                     {

@@ -132,7 +132,7 @@ namespace App.Storage
         }
         public void DeletePage(string name)
         {
-            database.BeginTransaction2();
+            database.BeginTransaction();
             try
             {
                 database.Execute(PayloadLoader.DecodePayloadText(1598), new object[] {name});
@@ -201,7 +201,7 @@ namespace App.Storage
         public void SaveRows(DataTable table)
         {
             //insère à la base de données chaque ligne de la table
-            database.BeginTransaction2();
+            database.BeginTransaction();
             try
             {
                 for (int i = 0; i < table.Rows.Count; i++)

@@ -36,7 +36,7 @@ namespace App.TableImport
 			try
 			{
 				SqliteDatabase database = PageStore.Instance().Session();
-				database.BeginTransaction2();
+				database.BeginTransaction();
 				try
 				{
 					var schema = new TableSchema(data);
@@ -62,7 +62,7 @@ namespace App.TableImport
 						if (progress % DefaultTimeoutMs == 0)
 						{
 							database.CommitTransaction();
-							database.BeginTransaction2();
+							database.BeginTransaction();
 						}
 					}
 					database.CommitTransaction();

@@ -29,7 +29,7 @@ namespace Import.Text
             SqliteDatabase db = PageStore.Instance().Session();
             // All inserts share one transaction, so any exception discards every row already
             // inserted.
-            db.BeginTransaction2();
+            db.BeginTransaction();
             try
             {
                 StreamReader sr = new StreamReader(path, Encoding.GetEncoding(ENCODE_FORMAT));
