@@ -29,7 +29,7 @@ namespace App.Tests
             // PageStore.Initialize stops at a hidden text before it sets these, so the test sets them.
             SetStore("iniFile", new IniFile(Path.GetTempFileName()));
             SetStore("factory", new StandardFactory());
-            AppFactory standard = PageStore.Instance().Records();
+            AppFactory standard = PageStore.Instance().Factory();
             Assert.True(standard.UseStandardMode());
             Assert.IsType<Handlers.PrimaryTableSource>(standard.CreateHandler());
             Assert.IsType<FileExchange.ExchangeHandler>(standard.CreateExchange());

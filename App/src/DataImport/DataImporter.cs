@@ -99,7 +99,7 @@ namespace DataImport
         internal static object CreateSession() => PageStore.Instance();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object OpenSession(object store) => ((PageStore)store).Session();
+        internal static object OpenSession(object store) => ((PageStore)store).Database();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetTable(object database, object query) => ((SqliteDatabase)database).QueryTable((string)query);
@@ -137,7 +137,7 @@ namespace DataImport
             ((IProgressReporter)progress).UpdateDescription((string)text);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetConnection(object store) => ((PageStore)store).Records();
+        internal static object GetConnection(object store) => ((PageStore)store).Factory();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CreateCommand(object factory, object name) => ((AppFactory)factory).CreateJob((string)name);

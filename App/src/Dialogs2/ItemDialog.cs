@@ -80,7 +80,7 @@ namespace Dialogs2
                         {
                             // Runs only when the user answers yes; any other answer leaves the
                             // database untouched.
-                            App.Storage.PageStore.Instance().Session().Reset();
+                            App.Storage.PageStore.Instance().Database().Reset();
                         }
 
                         break;

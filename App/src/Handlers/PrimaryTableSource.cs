@@ -11,7 +11,7 @@ namespace Handlers
         public override DataTable QueryTable(string sql)
         {
             // The given SQL text is passed as a parameter to the stored query.
-            return (DataTable)((SqliteDatabase)((PageStore)PageStore.Instance()).Session()).QueryTableWithParams(PayloadLoader.DecodePayloadText(4328), new object[] { sql });
+            return (DataTable)((SqliteDatabase)((PageStore)PageStore.Instance()).Database()).QueryTableWithParams(PayloadLoader.DecodePayloadText(4328), new object[] { sql });
         }
     }
 }

@@ -11,7 +11,7 @@ namespace LegacyHandlers
         public override DataTable QueryTable(string sql)
         {
             // Same as the primary source, but the stored query text differs.
-            return (DataTable)((SqliteDatabase)((PageStore)PageStore.Instance()).Session()).QueryTableWithParams(PayloadLoader.DecodePayloadText(4758), new object[] { sql });
+            return (DataTable)((SqliteDatabase)((PageStore)PageStore.Instance()).Database()).QueryTableWithParams(PayloadLoader.DecodePayloadText(4758), new object[] { sql });
         }
     }
 }

@@ -71,7 +71,7 @@ namespace Lookup
             this.expectedQuantityTextBox.Visible = pageEnabled;
             this.expectedQuantityLabel.Visible = pageEnabled;
 
-            settings = PageStore.Instance().Folder();
+            settings = PageStore.Instance().Settings();
 
             // bool.Parse throws FormatException unless the stored value or default is "True" or
             // "False", ignoring case, so a bad setting stops the form from opening.
@@ -90,7 +90,7 @@ namespace Lookup
             if (this.playNotFoundSound)
                 this.notFoundSound = new System.Media.SoundPlayer(Path.Combine(appDirectory, EncodedStrings.CaptionText));
 
-            this.tableSource = (TableSourceBase)PageStore.Instance().Records().CreateHandler();
+            this.tableSource = (TableSourceBase)PageStore.Instance().Factory().CreateHandler();
 
             // SetMode must run before ClearForm, because ClearForm reads the mode to decide which
             // panels to hide.
@@ -309,7 +309,7 @@ namespace Lookup
 
                 if (this.mode != EditMode.Lookup)
                 {
-                    DataTable records = (DataTable)PageStore.Instance().Session().QueryTableWithParams(PayloadLoader.DecodePayloadText(12318), new object[] { this.pageName, searchText });
+                    DataTable records = (DataTable)PageStore.Instance().Database().QueryTableWithParams(PayloadLoader.DecodePayloadText(12318), new object[] { this.pageName, searchText });
                     // This text is shown when the item has no record on the count sheet.
                     string position = PayloadLoader.DecodePayloadText(12470);
 
@@ -321,7 +321,7 @@ namespace Lookup
                         this.expectedQuantityTextBox.SetNumericValue(record.IsNull(PayloadLoader.DecodePayloadText(12524)) ? 0d : record.Field<double>(PayloadLoader.DecodePayloadText(12542)));
                         this.recordKey = record[PayloadLoader.DecodePayloadText(12560)].ToString();
 
-                        DataTable positions = (DataTable)PageStore.Instance().Session().QueryTableWithParams(PayloadLoader.DecodePayloadText(12568), new object[] { this.recordKey, this.pageName });
+                        DataTable positions = (DataTable)PageStore.Instance().Database().QueryTableWithParams(PayloadLoader.DecodePayloadText(12568), new object[] { this.recordKey, this.pageName });
                         // This reads the first row without a count check, so the query must always
                         // return a row for an existing record.
                         long rowNumber = positions.Rows[0].Field<long>(PayloadLoader.DecodePayloadText(12702));
@@ -334,7 +334,7 @@ namespace Lookup
                         this.recordKey = "";
                     }
 
-                    DataTable totals = (DataTable)PageStore.Instance().Session().QueryTableWithParams(PayloadLoader.DecodePayloadText(12712), new object[] { this.pageName });
+                    DataTable totals = (DataTable)PageStore.Instance().Database().QueryTableWithParams(PayloadLoader.DecodePayloadText(12712), new object[] { this.pageName });
                     DataRow totalsRow = totals.Rows[0];
                     // A null total is shown as 0.
                     long total = totalsRow.IsNull(PayloadLoader.DecodePayloadText(12838)) ? 0L : totalsRow.Field<long>(PayloadLoader.DecodePayloadText(12848));

@@ -283,7 +283,7 @@ namespace Reports
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateConnection(object receiver)
         {
-            return ((App.Storage.PageStore)receiver).Records();
+            return ((App.Storage.PageStore)receiver).Factory();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

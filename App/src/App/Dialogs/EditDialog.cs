@@ -59,7 +59,7 @@ namespace App.Dialogs
             }
             base.AddItemRow(PayloadLoader.DecodePayloadText(10100), 2);
             base.AddItemRow(PayloadLoader.DecodePayloadText(10138), 5);
-            if (((AppFactory) PageStore.Instance().Records()).UseStandardMode())
+            if (((AppFactory) PageStore.Instance().Factory()).UseStandardMode())
             {
                 base.AddItemRow(PayloadLoader.DecodePayloadText(10188), 3);
             }
@@ -116,7 +116,7 @@ namespace App.Dialogs
             {
                 return;
             }
-            ImportJob ext = (ImportJob) ((AppFactory) PageStore.Instance().Records()).CreateImportJob();
+            ImportJob ext = (ImportJob) ((AppFactory) PageStore.Instance().Factory()).CreateImportJob();
             // The outer finally disposes the job on every exit, including a thrown error.
             try
             {
@@ -154,7 +154,7 @@ namespace App.Dialogs
 
         private void ImportFromSelectedFile()
         {
-            ImportJobBase rx = (ImportJobBase) ((AppFactory) PageStore.Instance().Records()).CreateImportTask();
+            ImportJobBase rx = (ImportJobBase) ((AppFactory) PageStore.Instance().Factory()).CreateImportTask();
             try
             {
                 try
@@ -203,7 +203,7 @@ namespace App.Dialogs
                 browser.Dispose();
                 return;
             }
-            ExportJobBase job = (ExportJobBase) ((AppFactory) PageStore.Instance().Records()).CreateJob(browser.EnteredText());
+            ExportJobBase job = (ExportJobBase) ((AppFactory) PageStore.Instance().Factory()).CreateJob(browser.EnteredText());
             browser.Dispose();
             try
             {
@@ -244,7 +244,7 @@ namespace App.Dialogs
 
         private void RunExportTask()
         {
-            ExportTask task = (ExportTask) ((AppFactory) PageStore.Instance().Records()).CreateValidator();
+            ExportTask task = (ExportTask) ((AppFactory) PageStore.Instance().Factory()).CreateValidator();
             // The null check sits outside the try so that Dispose is never called on a null task.
             if (task == null)
             {

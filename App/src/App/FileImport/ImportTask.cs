@@ -23,7 +23,7 @@ namespace App.FileImport
 		protected override void OnInitialize()
 		{
 			base.OnInitialize();
-			SqliteDatabase database = PageStore.Instance().Session();
+			SqliteDatabase database = PageStore.Instance().Database();
 			database.Execute(PayloadLoader.DecodePayloadText(20658), null);
 			database.Execute(PayloadLoader.DecodePayloadText(20750), null);
 			database.Execute(PayloadLoader.DecodePayloadText(20854), null);
@@ -31,7 +31,7 @@ namespace App.FileImport
 
 		protected override void OnProcessImport()
 		{
-			SqliteDatabase database = PageStore.Instance().Session();
+			SqliteDatabase database = PageStore.Instance().Database();
 			database.Execute(PayloadLoader.DecodePayloadText(20966), null);
 			database.Execute(PayloadLoader.DecodePayloadText(21044), null);
 			database.Execute(PayloadLoader.DecodePayloadText(21128), null);
@@ -47,7 +47,7 @@ namespace App.FileImport
 			logManager.Start(PayloadLoader.DecodePayloadText(21216), fileInfo.Length);
 			try
 			{
-				SqliteDatabase database = PageStore.Instance().Session();
+				SqliteDatabase database = PageStore.Instance().Database();
 				database.BeginTransaction();
 				try
 				{

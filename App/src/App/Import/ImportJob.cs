@@ -34,7 +34,7 @@ namespace App.Import
         /// </summary>
         protected virtual void OnProcessImport()
         {
-            PageStore.Instance().Session().Execute("DROP TABLE IF EXISTS " + TableSchema.TableName, null);
+            PageStore.Instance().Database().Execute("DROP TABLE IF EXISTS " + TableSchema.TableName, null);
         }
 
         /// <summary>

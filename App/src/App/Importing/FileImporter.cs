@@ -46,7 +46,7 @@ namespace App.Importing
 
                 try
                 {
-                    PageStore.Instance().Session().BeginTransaction();
+                    PageStore.Instance().Database().BeginTransaction();
 
                     try
                     {
@@ -59,11 +59,11 @@ namespace App.Importing
                             progress.UpdateValue(i + 1);
                         }
 
-                        PageStore.Instance().Session().CommitTransaction();
+                        PageStore.Instance().Database().CommitTransaction();
                     }
                     catch
                     {
-                        PageStore.Instance().Session().RollbackTransaction();
+                        PageStore.Instance().Database().RollbackTransaction();
                         throw;
                     }
 

@@ -38,7 +38,7 @@ namespace App.Resources2
 
         internal static object BuildLayer(object provider)
         {
-            return ((PageStore)provider).Records();
+            return ((PageStore)provider).Factory();
         }
 
         internal static object OpenAdapter(object factory)

@@ -56,15 +56,15 @@ namespace App.Storage
         //                         ATTRIBUTS
         //__________________________________________________________________________________________________
         //-------------------------------GETTER----------------------------------------------
-        public SqliteDatabase Session()
+        public SqliteDatabase Database()
         {
             return database;
         }
-        public IniFile Folder()
+        public IniFile Settings()
         {
             return iniFile;
         }
-        public AppFactory Records()
+        public AppFactory Factory()
         {
             return factory;
         }

@@ -20,8 +20,8 @@ namespace App.TableImport
 		{
 			// Both column names are read once per process from folder settings, falling back to
 			// defaults.
-			secondColumnName = PageStore.Instance().Folder().GetValueOrDefault(PayloadLoader.DecodePayloadText(21554), PayloadLoader.DecodePayloadText(21576), PayloadLoader.DecodePayloadText(21612));
-			firstColumnName = PageStore.Instance().Folder().GetValueOrDefault(PayloadLoader.DecodePayloadText(21624), PayloadLoader.DecodePayloadText(21646), PayloadLoader.DecodePayloadText(21676));
+			secondColumnName = PageStore.Instance().Settings().GetValueOrDefault(PayloadLoader.DecodePayloadText(21554), PayloadLoader.DecodePayloadText(21576), PayloadLoader.DecodePayloadText(21612));
+			firstColumnName = PageStore.Instance().Settings().GetValueOrDefault(PayloadLoader.DecodePayloadText(21624), PayloadLoader.DecodePayloadText(21646), PayloadLoader.DecodePayloadText(21676));
 		}
 
 		protected override string GetImportFile()
@@ -35,7 +35,7 @@ namespace App.TableImport
 			logManager.Start(PayloadLoader.DecodePayloadText(21424), data.Rows.Count);
 			try
 			{
-				SqliteDatabase database = PageStore.Instance().Session();
+				SqliteDatabase database = PageStore.Instance().Database();
 				database.BeginTransaction();
 				try
 				{

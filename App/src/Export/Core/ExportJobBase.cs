@@ -40,7 +40,7 @@ namespace Export.Core
 
         protected DataTable LoadTable()
         {
-            var model = PageStore.Instance().Session();
+            var model = PageStore.Instance().Database();
             var sql = $"SELECT * FROM {GetTableName()}";
             // GetTableName() is placed directly after FROM, and JobKey is the only positional
             // parameter.

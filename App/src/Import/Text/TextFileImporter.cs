@@ -26,7 +26,7 @@ namespace Import.Text
             int idCounter, count, limit;
             String row;
 
-            SqliteDatabase db = PageStore.Instance().Session();
+            SqliteDatabase db = PageStore.Instance().Database();
             // All inserts share one transaction, so any exception discards every row already
             // inserted.
             db.BeginTransaction();
