@@ -31,21 +31,21 @@ namespace App.Tests
             SetStore("factory", new StandardFactory());
             AppFactory standard = PageStore.Instance().Factory();
             Assert.True(standard.UseStandardMode());
-            Assert.IsType<Handlers.PrimaryTableSource>(standard.CreateHandler());
+            Assert.IsType<Handlers.PrimaryTableSource>(standard.CreateTableSource());
             Assert.IsType<FileExchange.ExchangeHandler>(standard.CreateExchange());
-            Assert.IsType<Export.Csv.CsvExporter>(standard.CreateJob("A"));
-            Assert.IsType<RecordSync.RecordEnsurer>(standard.CreateImportTask());
+            Assert.IsType<Export.Csv.CsvExporter>(standard.CreateExportJob("A"));
+            Assert.IsType<RecordSync.RecordEnsurer>(standard.CreateFileImportJob());
             Assert.IsType<App.FileImport.ImportTask>(standard.CreateImportJob());
-            Assert.IsType<App.Exporting.Csv.CsvExportTask>(standard.CreateValidator());
+            Assert.IsType<App.Exporting.Csv.CsvExportTask>(standard.CreateExportTask());
 
             AppFactory legacy = new LegacyFactory();
             SetStore("factory", legacy);
             Assert.False(legacy.UseStandardMode());
-            Assert.IsType<LegacyHandlers.SecondaryTableSource>(legacy.CreateHandler());
-            Assert.IsType<Export.Columns.ColumnRenamer>(legacy.CreateJob("A"));
-            Assert.IsType<global::Import.Text.TextFileImporter>(legacy.CreateImportTask());
+            Assert.IsType<LegacyHandlers.SecondaryTableSource>(legacy.CreateTableSource());
+            Assert.IsType<Export.Columns.ColumnRenamer>(legacy.CreateExportJob("A"));
+            Assert.IsType<global::Import.Text.TextFileImporter>(legacy.CreateFileImportJob());
             Assert.IsType<App.TableImport.DataTableImportTask>(legacy.CreateImportJob());
-            Assert.Null(legacy.CreateValidator());
+            Assert.Null(legacy.CreateExportTask());
         }
 
         private static void SetStore(string field, object value)

@@ -140,7 +140,7 @@ namespace DataImport
         internal static object GetConnection(object store) => ((PageStore)store).Factory();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object CreateCommand(object factory, object name) => ((AppFactory)factory).CreateJob((string)name);
+        internal static object CreateCommand(object factory, object name) => ((AppFactory)factory).CreateExportJob((string)name);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void ProcessRow(object job, object progress) => ((ExportJobBase)job).Execute((IProgressReporter)progress);

@@ -14,17 +14,17 @@ namespace Factories
     {
         public abstract FileExchangeBase CreateExchange();
 
-        public abstract TableSourceBase CreateHandler();
+        public abstract TableSourceBase CreateTableSource();
 
         /// <summary>
         /// The export job of one record; the key selects its folder and rows.
         /// </summary>
-        public abstract ExportJobBase CreateJob(string type);
+        public abstract ExportJobBase CreateExportJob(string type);
 
         /// <summary>
         /// The job that imports a chosen file.
         /// </summary>
-        public abstract ImportJobBase CreateImportTask();
+        public abstract ImportJobBase CreateFileImportJob();
 
         /// <summary>
         /// The job that imports the catalog.
@@ -34,7 +34,7 @@ namespace Factories
         /// <summary>
         /// The export of all records, or null where the mode has none.
         /// </summary>
-        public abstract ExportTask CreateValidator();
+        public abstract ExportTask CreateExportTask();
 
         public abstract bool UseStandardMode();
     }

@@ -17,18 +17,18 @@ namespace Legacy
     {
         public override FileExchangeBase CreateExchange() => new ExchangeHandler();
 
-        public override TableSourceBase CreateHandler() => new SecondaryTableSource();
+        public override TableSourceBase CreateTableSource() => new SecondaryTableSource();
 
-        public override ExportJobBase CreateJob(string type) => new ColumnRenamer(type);
+        public override ExportJobBase CreateExportJob(string type) => new ColumnRenamer(type);
 
-        public override ImportJobBase CreateImportTask() => new TextFileImporter();
+        public override ImportJobBase CreateFileImportJob() => new TextFileImporter();
 
         public override ImportJob CreateImportJob() => new DataTableImportTask();
 
         /// <summary>
         /// This mode has no export of all records.
         /// </summary>
-        public override ExportTask CreateValidator() => null;
+        public override ExportTask CreateExportTask() => null;
 
         public override bool UseStandardMode() => false;
     }

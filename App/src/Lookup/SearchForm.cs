@@ -90,7 +90,7 @@ namespace Lookup
             if (this.playNotFoundSound)
                 this.notFoundSound = new System.Media.SoundPlayer(Path.Combine(appDirectory, EncodedStrings.CaptionText));
 
-            this.tableSource = (TableSourceBase)PageStore.Instance().Factory().CreateHandler();
+            this.tableSource = (TableSourceBase)PageStore.Instance().Factory().CreateTableSource();
 
             // SetMode must run before ClearForm, because ClearForm reads the mode to decide which
             // panels to hide.

@@ -289,7 +289,7 @@ namespace Reports
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetTableSource(object receiver)
         {
-            return ((Factories.AppFactory)receiver).CreateHandler();
+            return ((Factories.AppFactory)receiver).CreateTableSource();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

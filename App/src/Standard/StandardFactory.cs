@@ -18,15 +18,15 @@ namespace Standard
     {
         public override FileExchangeBase CreateExchange() => new ExchangeHandler();
 
-        public override TableSourceBase CreateHandler() => new PrimaryTableSource();
+        public override TableSourceBase CreateTableSource() => new PrimaryTableSource();
 
-        public override ExportJobBase CreateJob(string type) => new CsvExporter(type);
+        public override ExportJobBase CreateExportJob(string type) => new CsvExporter(type);
 
-        public override ImportJobBase CreateImportTask() => new RecordEnsurer();
+        public override ImportJobBase CreateFileImportJob() => new RecordEnsurer();
 
         public override ImportJob CreateImportJob() => new ImportTask();
 
-        public override ExportTask CreateValidator() => new CsvExportTask();
+        public override ExportTask CreateExportTask() => new CsvExportTask();
 
         public override bool UseStandardMode() => true;
     }

@@ -154,7 +154,7 @@ namespace App.Dialogs
 
         private void ImportFromSelectedFile()
         {
-            ImportJobBase rx = (ImportJobBase) ((AppFactory) PageStore.Instance().Factory()).CreateImportTask();
+            ImportJobBase rx = (ImportJobBase) ((AppFactory) PageStore.Instance().Factory()).CreateFileImportJob();
             try
             {
                 try
@@ -203,7 +203,7 @@ namespace App.Dialogs
                 browser.Dispose();
                 return;
             }
-            ExportJobBase job = (ExportJobBase) ((AppFactory) PageStore.Instance().Factory()).CreateJob(browser.EnteredText());
+            ExportJobBase job = (ExportJobBase) ((AppFactory) PageStore.Instance().Factory()).CreateExportJob(browser.EnteredText());
             browser.Dispose();
             try
             {
@@ -244,7 +244,7 @@ namespace App.Dialogs
 
         private void RunExportTask()
         {
-            ExportTask task = (ExportTask) ((AppFactory) PageStore.Instance().Factory()).CreateValidator();
+            ExportTask task = (ExportTask) ((AppFactory) PageStore.Instance().Factory()).CreateExportTask();
             // The null check sits outside the try so that Dispose is never called on a null task.
             if (task == null)
             {
