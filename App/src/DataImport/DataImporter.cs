@@ -27,28 +27,28 @@ namespace DataImport
         {
             // The whole table is read before the prompt, so the confirmation can show the number
             // of rows that will run.
-            DataTable rows = (DataTable)GetTable(OpenSession(CreateSession()), PayloadLoader.DecodePayloadText(23298));
+            DataTable rows = (DataTable)QueryTable(GetDatabase(GetStore()), PayloadLoader.DecodePayloadText(23298));
             int count = GetRowCount(GetRows(rows));
             // An empty table only informs the user. No transaction or progress dialog is started.
             if (count == 0)
             {
-                LogInfo(PayloadLoader.DecodePayloadText(23630), PayloadLoader.DecodePayloadText(23688));
+                ShowInfo(PayloadLoader.DecodePayloadText(23630), PayloadLoader.DecodePayloadText(23688));
                 return;
             }
             // Declining here returns before anything is changed.
-            if (!StringsMatch(FormatText(PayloadLoader.DecodePayloadText(23738), (object)count), PayloadLoader.DecodePayloadText(23842)))
+            if (!ConfirmYesNo(FormatText(PayloadLoader.DecodePayloadText(23738), (object)count), PayloadLoader.DecodePayloadText(23842)))
                 return;
 
             // Jobs report into a tracker that shows nothing, while the dialog advances once per
             // row. Its maximum is the row count, so the last update fills it.
             IProgressReporter tracker = new SilentProgressTracker();
             IProgressReporter progress = new ProgressDialog();
-            StartTimer(progress, PayloadLoader.DecodePayloadText(23892), count);
+            StartProgress(progress, PayloadLoader.DecodePayloadText(23892), count);
             try
             {
                 // All jobs share one transaction. Either every row's job is committed, or on the
                 // first exception all are rolled back and the exception is rethrown.
-                BeginTransaction(OpenSession(CreateSession()));
+                BeginTransaction(GetDatabase(GetStore()));
                 try
                 {
                     for (int i = 0; i < GetRowCount(GetRows(rows)); ++i)
@@ -60,34 +60,34 @@ namespace DataImport
 
                         // A new job is created for each row from its tag column. It is disposed
                         // even when it throws, which happens before the rollback runs.
-                        ExportJobBase job = (ExportJobBase)CreateCommand(GetConnection(CreateSession()), tag);
+                        ExportJobBase job = (ExportJobBase)CreateExportJob(GetFactory(GetStore()), tag);
                         try
                         {
                             ProcessRow(job, tracker);
                         }
                         finally
                         {
-                            DisposeWriter(job);
+                            DisposeJob(job);
                         }
                         // Progress moves only after the job succeeds, so the value equals the
                         // number of finished rows, for example 3 of 5 after the third row.
                         SetProgress(progress, i + 1);
                     }
-                    CommitTransaction(OpenSession(CreateSession()));
+                    CommitTransaction(GetDatabase(GetStore()));
                 }
                 catch
                 {
-                    RollbackTransaction(OpenSession(CreateSession()));
+                    RollbackTransaction(GetDatabase(GetStore()));
                     throw;
                 }
             }
             finally
             {
                 // The dialog is stopped on every path, including after a rollback.
-                StopTimer(progress);
+                StopProgress(progress);
             }
             // This is shown only when every row has been committed.
-            LogInfo(PayloadLoader.DecodePayloadText(24026), PayloadLoader.DecodePayloadText(24062));
+            ShowInfo(PayloadLoader.DecodePayloadText(24026), PayloadLoader.DecodePayloadText(24062));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -96,13 +96,13 @@ namespace DataImport
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object CreateSession() => PageStore.Instance();
+        internal static object GetStore() => PageStore.Instance();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object OpenSession(object store) => ((PageStore)store).Database();
+        internal static object GetDatabase(object store) => ((PageStore)store).Database();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetTable(object database, object query) => ((SqliteDatabase)database).QueryTable((string)query);
+        internal static object QueryTable(object database, object query) => ((SqliteDatabase)database).QueryTable((string)query);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetRows(object table) => ((DataTable)table).Rows;
@@ -111,16 +111,16 @@ namespace DataImport
         internal static int GetRowCount(object collection) => ((InternalDataCollectionBase)collection).Count;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void LogInfo(object text, object caption) => DeviceHelper.ShowInfo(text, caption);
+        internal static void ShowInfo(object text, object caption) => DeviceHelper.ShowInfo(text, caption);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object FormatText(object format, object value) => string.Format((string)format, value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static bool StringsMatch(object text, object caption) => DeviceHelper.ConfirmYesNo(text, caption);
+        internal static bool ConfirmYesNo(object text, object caption) => DeviceHelper.ConfirmYesNo(text, caption);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void StartTimer(object progress, object title, long maximum) =>
+        internal static void StartProgress(object progress, object title, long maximum) =>
             ((IProgressReporter)progress).Start((string)title, maximum);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -137,16 +137,16 @@ namespace DataImport
             ((IProgressReporter)progress).UpdateDescription((string)text);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetConnection(object store) => ((PageStore)store).Factory();
+        internal static object GetFactory(object store) => ((PageStore)store).Factory();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object CreateCommand(object factory, object name) => ((AppFactory)factory).CreateExportJob((string)name);
+        internal static object CreateExportJob(object factory, object key) => ((AppFactory)factory).CreateExportJob((string)key);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void ProcessRow(object job, object progress) => ((ExportJobBase)job).Execute((IProgressReporter)progress);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void DisposeWriter(object resource) => ((ResourceHolder)resource).Dispose();
+        internal static void DisposeJob(object job) => ((ResourceHolder)job).Dispose();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetProgress(object progress, long value) => ((IProgressReporter)progress).UpdateValue(value);
@@ -158,6 +158,6 @@ namespace DataImport
         internal static void RollbackTransaction(object database) => ((SqliteDatabase)database).RollbackTransaction();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void StopTimer(object progress) => ((IProgressReporter)progress).Stop();
+        internal static void StopProgress(object progress) => ((IProgressReporter)progress).Stop();
     }
 }

@@ -14,16 +14,16 @@ namespace Reports
         private System.ComponentModel.IContainer components;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public ReportForm(string cmp, bool CloseOnEsc)
+        public ReportForm(string pageName, bool closeOnClick)
         {
             this.InitializeComponent();
-            // The parameter is named for Escape but only decides whether a click closes the
-            // window. Escape closes it every time, through Form_KeyUp.
-            closeOnClick = CloseOnEsc;
+            // The parameter decides whether a click closes the window. Escape closes it every
+            // time, through Form_KeyUp.
+            this.closeOnClick = closeOnClick;
 
             // This lookup runs before the wait cursor is set and outside the try block. If it
             // throws, the constructor fails and no cursor reset is needed.
-            object noOfRecords = RunQuery(GetProvider(), Resources2.PayloadLoader.DecodePayloadText(14706), Resources2.PayloadLoader.DecodePayloadText(14728), cmp, Resources2.PayloadLoader.DecodePayloadText(14736));
+            object noOfRecords = LookupValue(GetStore(), Resources2.PayloadLoader.DecodePayloadText(14706), Resources2.PayloadLoader.DecodePayloadText(14728), pageName, Resources2.PayloadLoader.DecodePayloadText(14736));
 
             // A null result leaves label5 empty, because InitializeComponent gives it no text of
             // its own.
@@ -38,14 +38,14 @@ namespace Reports
 
             try
                 {
-                // The same provider instance is asked again here, this time for its records, which
-                // produce the handler that builds the table.
-                object setFunctions = GetTableSource(CreateConnection(GetProvider()));
+                // The same store instance is asked again here, this time for its factory, which
+                // makes the table source that builds the table.
+                object tableSource = GetTableSource(GetFactory(GetStore()));
 
                 // A result that is not a DataTable throws InvalidCastException here. A null result
                 // binds an empty grid and then throws NullReferenceException at the first row
                 // count.
-                System.Data.DataTable dtInventory = (System.Data.DataTable)LoadTable(setFunctions, cmp);
+                System.Data.DataTable dtInventory = (System.Data.DataTable)LoadTable(tableSource, pageName);
 
                 // The grid is bound before the totals are computed. If the sum then fails, the
                 // rows stay visible while both count labels keep their design-time text.
@@ -246,20 +246,20 @@ namespace Reports
         /// three, and that order sets the left-to-right order in the grid.
         /// </summary>
         private System.Windows.Forms.DataGridTextBoxColumn dataGridTextBoxColumn4;
-        #region Replaced methods
+        #region helpers
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object GetProvider()
+        internal static object GetStore()
         {
             return App.Storage.PageStore.Instance();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object RunQuery(object receiver, object __p1, object __p2, object cmp, object __p4)
+        internal static object LookupValue(object receiver, object tableName, object keyName, object keyValue, object fieldName)
         {
-            // The three fixed arguments must be strings or the cast throws, while cmp is passed on
-            // uncast.
-            return ((App.Storage.PageStore)receiver).LookupValue((string)__p1, (string)__p2, cmp, (string)__p4);
+            // The three fixed arguments must be strings or the cast throws, while keyValue is passed
+            // on uncast.
+            return ((App.Storage.PageStore)receiver).LookupValue((string)tableName, (string)keyName, keyValue, (string)fieldName);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -281,7 +281,7 @@ namespace Reports
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object CreateConnection(object receiver)
+        internal static object GetFactory(object receiver)
         {
             return ((App.Storage.PageStore)receiver).Factory();
         }
@@ -293,10 +293,10 @@ namespace Reports
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object LoadTable(object receiver, object cmp)
+        internal static object LoadTable(object receiver, object pageName)
         {
-            // A non-string cmp throws InvalidCastException before the query runs.
-            return ((Handling.TableSourceBase)receiver).QueryTable((string)cmp);
+            // A non-string pageName throws InvalidCastException before the query runs.
+            return ((Handling.TableSourceBase)receiver).QueryTable((string)pageName);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -509,9 +509,9 @@ namespace Reports
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void AddControl(object receiver, object cmp)
+        internal static void AddControl(object receiver, object control)
         {
-            ((System.Windows.Forms.Control.ControlCollection)receiver).Add((System.Windows.Forms.Control)cmp);
+            ((System.Windows.Forms.Control.ControlCollection)receiver).Add((System.Windows.Forms.Control)control);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

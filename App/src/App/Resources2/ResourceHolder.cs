@@ -14,7 +14,7 @@ namespace App.Resources2
         /// </summary>
         public ResourceHolder()
         {
-            Handle = (FileExchangeBase)OpenAdapter(BuildLayer(CreateProvider()));
+            Handle = (FileExchangeBase)CreateExchange(GetFactory(CreateProvider()));
         }
 
         public FileExchangeBase GetHandle()
@@ -36,12 +36,12 @@ namespace App.Resources2
             return PageStore.Instance();
         }
 
-        internal static object BuildLayer(object provider)
+        internal static object GetFactory(object store)
         {
-            return ((PageStore)provider).Factory();
+            return ((PageStore)store).Factory();
         }
 
-        internal static object OpenAdapter(object factory)
+        internal static object CreateExchange(object factory)
         {
             return ((AppFactory)factory).CreateExchange();
         }
