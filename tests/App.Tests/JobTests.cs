@@ -194,7 +194,7 @@ namespace App.Tests
             FtpClient client = new FtpClient();
             Assert.ThrowsAny<Exception>(() => client.Connect(IPAddress.Loopback.ToString(), port, "secret"));
             // The client's own "not connected" error, not a call on a stream that never opened.
-            Assert.Throws<Exception>(() => client.ExecuteCommand(""));
+            Assert.Throws<Exception>(() => client.ListFiles(""));
         }
     }
 }

@@ -69,7 +69,7 @@ namespace FileExchange
             // has started.
             BeforeExchange();
             List<string> backFiles = new List<string>();
-            string[] remoteFiles = ftpClient.ExecuteCommand(PayloadLoader.DecodePayloadText(7304) + additionCondition);
+            string[] remoteFiles = ftpClient.ListFiles(PayloadLoader.DecodePayloadText(7304) + additionCondition);
             foreach (string fp in remoteFiles)
             {
                 // Only names starting with either prefix are kept, in the order the server

@@ -38,26 +38,26 @@ namespace App.FileImport
 			base.OnProcessImport();
 		}
 
-		protected override void ApplyImport(IProgressReporter logManager, string fileName)
+		protected override void ApplyImport(IProgressReporter progress, string fileName)
 		{
 			// The file is decoded as code page 1251, and progress is measured in bytes against the
 			// file length.
 			var fileReader = new StreamReader(fileName, System.Text.Encoding.GetEncoding(1251));
 			var fileInfo = new FileInfo(fileName);
-			logManager.Start(PayloadLoader.DecodePayloadText(21216), fileInfo.Length);
+			progress.Start(PayloadLoader.DecodePayloadText(21216), fileInfo.Length);
 			try
 			{
 				SqliteDatabase database = PageStore.Instance().Database();
 				database.BeginTransaction();
 				try
 				{
-					logManager.UpdateDescription(PayloadLoader.DecodePayloadText(21248));
+					progress.UpdateDescription(PayloadLoader.DecodePayloadText(21248));
 					var schema = new DefaultSchema();
 					OnProcessImport();
 					database.Execute(schema.BuildSummary(), null);
 					schema.WriteEntries();
 					string insertText = schema.BuildFormatString();
-					logManager.UpdateDescription(PayloadLoader.DecodePayloadText(21306));
+					progress.UpdateDescription(PayloadLoader.DecodePayloadText(21306));
 
 					int i = 0;
 					// -1 means no cap; without a valid signature the loop stops after ten inserted
@@ -89,12 +89,12 @@ namespace App.FileImport
 						database.Execute(insertText, new object[] { value4, value1, value2, value3, value0, 0 });
 						// This is the underlying stream's position, which can run ahead of the
 						// line just read because the reader buffers.
-						logManager.UpdateValue(fileReader.BaseStream.Position);
+						progress.UpdateValue(fileReader.BaseStream.Position);
 						i++;
 
-						// Committing every DefaultTimeoutMs rows means a failure rolls back only
+						// Committing every RowsPerCommit rows means a failure rolls back only
 						// the open batch, while earlier batches stay stored.
-						if (i % DefaultTimeoutMs == 0)
+						if (i % RowsPerCommit == 0)
 						{
 							database.CommitTransaction();
 							database.BeginTransaction();
@@ -110,13 +110,13 @@ namespace App.FileImport
 					database.RollbackTransaction();
 					throw;
 				}
-				logManager.UpdateDescription(PayloadLoader.DecodePayloadText(21360));
+				progress.UpdateDescription(PayloadLoader.DecodePayloadText(21360));
 				// OnInitialize runs again only after a successful load.
 				OnInitialize();
 			}
 			finally
 			{
-				logManager.Stop();
+				progress.Stop();
 				fileReader.Close();
 			}
 		}

@@ -74,7 +74,7 @@ namespace App.Ftp
         /// lines, one per entry. With a count of 3, three lines are read; with 0, an empty array is
         /// returned.
         /// </summary>
-        public string[] ExecuteCommand(string argument)
+        public string[] ListFiles(string argument)
         {
             string line;
             List<string> result;
@@ -158,7 +158,7 @@ namespace App.Ftp
             {
                 // If the connection closes early, the copy stops without an error and the file is
                 // shorter than announced.
-                PassiveMode(stream, fileStream, fileSize);
+                CopyBytes(stream, fileStream, fileSize);
             }
             finally
             {
@@ -185,7 +185,7 @@ namespace App.Ftp
                 // must match the local length.
                 SendLine(FtpCommands.StoreCommand, fileName + PayloadLoader.DecodePayloadText(25392) + fileStream.Length.ToString());
                 // The cast limits uploads to int.MaxValue bytes.
-                PassiveMode(fileStream, stream, (int)fileStream.Length);
+                CopyBytes(fileStream, stream, (int)fileStream.Length);
 
                 line = ReadResponse();
                 responseValues = SeparateForCodeResp(line, FtpCommands.StoreCommand);
@@ -307,7 +307,7 @@ namespace App.Ftp
         /// Copies exactly count bytes and never reads past them, so following protocol lines stay
         /// in the stream. 120000 bytes go as chunks of 51200, 51200 and 17600.
         /// </summary>
-        private void PassiveMode(Stream srcStream, Stream dstStream, int count)
+        private void CopyBytes(Stream srcStream, Stream dstStream, int count)
         {
             byte[] buffer = new byte[ioBufSize];
             int readCount = 0;

@@ -13,7 +13,7 @@ namespace App.Import
         /// <summary>
         /// Number of rows committed in one batch.
         /// </summary>
-        protected const int DefaultTimeoutMs = 500;
+        protected const int RowsPerCommit = 500;
 
         public void RunImport(IProgressReporter progress)
         {
@@ -27,7 +27,7 @@ namespace App.Import
         /// </summary>
         protected abstract string GetImportFile();
 
-        protected abstract void ApplyImport(IProgressReporter logManager, string fileName);
+        protected abstract void ApplyImport(IProgressReporter progress, string fileName);
 
         /// <summary>
         /// Runs before the catalog table is created: drops the one a previous import made.

@@ -29,10 +29,10 @@ namespace App.TableImport
 			return PayloadLoader.DecodePayloadText(21404);
 		}
 
-		protected override void ApplyImport(IProgressReporter logManager, string fileName)
+		protected override void ApplyImport(IProgressReporter progress, string fileName)
 		{
 			DataTable data = TableFileReader.LoadTable(fileName);
-			logManager.Start(PayloadLoader.DecodePayloadText(21424), data.Rows.Count);
+			progress.Start(PayloadLoader.DecodePayloadText(21424), data.Rows.Count);
 			try
 			{
 				SqliteDatabase database = PageStore.Instance().Database();
@@ -44,22 +44,22 @@ namespace App.TableImport
 					database.Execute(schema.BuildSummary(), null);
 					schema.WriteEntries();
 					string insertText = schema.BuildFormatString();
-					logManager.UpdateDescription(PayloadLoader.DecodePayloadText(21456));
+					progress.UpdateDescription(PayloadLoader.DecodePayloadText(21456));
 
 					// Without a valid signature, only the first ten rows are imported.
 					int count = SignatureVerifier.VerifyFileSignature() ?
 						data.Rows.Count :
 						Math.Min(10, data.Rows.Count);
 
-					for (int progress = 0; progress < count; progress++)
+					for (int index = 0; index < count; index++)
 					{
-						DataRow row = data.Rows[progress];
+						DataRow row = data.Rows[index];
 						database.Execute(insertText, GetRowValues(row));
-						logManager.UpdateValue(progress);
+						progress.UpdateValue(index);
 
-						// Because progress starts at 0, the first commit follows the very first
-						// row, and after that one follows every DefaultTimeoutMs rows.
-						if (progress % DefaultTimeoutMs == 0)
+						// Because index starts at 0, the first commit follows the very first
+						// row, and after that one follows every RowsPerCommit rows.
+						if (index % RowsPerCommit == 0)
 						{
 							database.CommitTransaction();
 							database.BeginTransaction();
@@ -72,12 +72,12 @@ namespace App.TableImport
 					database.RollbackTransaction();
 					throw;
 				}
-				logManager.UpdateDescription(PayloadLoader.DecodePayloadText(21510));
+				progress.UpdateDescription(PayloadLoader.DecodePayloadText(21510));
 				OnInitialize();
 			}
 			finally
 			{
-				logManager.Stop();
+				progress.Stop();
 			}
 		}
 
