@@ -201,7 +201,7 @@ namespace DeviceTools
 
         #region validation
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static bool ContainsDigit(object text)
+        public static bool IsAllDigits(object text)
         {
             // Returns true only when every character is a digit; an empty string returns true.
             // char.IsDigit accepts Unicode decimal digits, not just 0 to 9.

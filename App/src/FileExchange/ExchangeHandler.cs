@@ -54,7 +54,7 @@ namespace FileExchange
             string host = ini.GetValue(PayloadLoader.DecodePayloadText(7160), PayloadLoader.DecodePayloadText(7176));
             // The port goes through int.Parse, so a non-numeric configured value throws
             // FormatException here.
-            int port = int.Parse(ini.GetValueOrDefault(PayloadLoader.DecodePayloadText(7204), PayloadLoader.DecodePayloadText(7220), EncodedStrings.NoticeText));
+            int port = int.Parse(ini.GetValueOrDefault(PayloadLoader.DecodePayloadText(7204), PayloadLoader.DecodePayloadText(7220), EncodedStrings.DefaultPort));
             string account = ini.GetValue(PayloadLoader.DecodePayloadText(7248), PayloadLoader.DecodePayloadText(7264));
             ftpClient = new FtpClient();
             ftpClient.Connect(host, port, account);
@@ -163,7 +163,7 @@ namespace FileExchange
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string GetTempDir()
         {
-            return Path.Combine(DeviceHelper.GetAppDirectory(), EncodedStrings.SuffixText);
+            return Path.Combine(DeviceHelper.GetAppDirectory(), EncodedStrings.TempFolderName);
         }
     }
 }

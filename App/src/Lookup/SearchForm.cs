@@ -85,10 +85,10 @@ namespace Lookup
             // A player is created only when its flag is set. LoadItem checks the same flag before
             // calling Play, so a null player is never used.
             if (this.playFoundSound)
-                this.foundSound = new System.Media.SoundPlayer(Path.Combine(appDirectory, EncodedStrings.LabelText));
+                this.foundSound = new System.Media.SoundPlayer(Path.Combine(appDirectory, EncodedStrings.FoundSoundFile));
 
             if (this.playNotFoundSound)
-                this.notFoundSound = new System.Media.SoundPlayer(Path.Combine(appDirectory, EncodedStrings.CaptionText));
+                this.notFoundSound = new System.Media.SoundPlayer(Path.Combine(appDirectory, EncodedStrings.NotFoundSoundFile));
 
             this.tableSource = (TableSourceBase)PageStore.Instance().Factory().CreateTableSource();
 
@@ -126,7 +126,7 @@ namespace Lookup
                     caption = column;
 
                 StatusEntry entry = new StatusEntry();
-                entry.Message = column;
+                entry.ColumnName = column;
 
                 Label captionLabel = new Label();
                 captionLabel.Text = caption + PayloadLoader.DecodePayloadText(11940);
@@ -139,7 +139,7 @@ namespace Lookup
                 valueLabel.Dock = DockStyle.Top;
 
                 entry.StatusLabel = valueLabel;
-                entry.IsVisible = false;
+                entry.FitsText = false;
 
                 switch (layout)
                 {
@@ -172,7 +172,7 @@ namespace Lookup
                         }
                     case 3:
                         {
-                            entry.IsVisible = true;
+                            entry.FitsText = true;
                             break;
                         }
                 }
@@ -273,9 +273,9 @@ namespace Lookup
                         StatusEntry entry = this.statusEntries[index];
                         // Every entry's column name must exist in the item row, because the
                         // DataRow indexer throws for an unknown column.
-                        entry.StatusLabel.Text = item[entry.Message].ToString();
+                        entry.StatusLabel.Text = item[entry.ColumnName].ToString();
 
-                        if (entry.IsVisible)
+                        if (entry.FitsText)
                         {
                             System.Drawing.Size textSize = TextMeasurer.MeasureControlText(entry.StatusLabel, entry.StatusLabel.Text, entry.StatusLabel.ClientRectangle);
                             entry.StatusLabel.Height = textSize.Height + 5;
@@ -454,7 +454,7 @@ namespace Lookup
 
         private void UpdateTitle()
         {
-            this.Text = this.GetModeTitle(this.mode) + PayloadLoader.DecodePayloadText(13120) + EncodedStrings.FooterText;
+            this.Text = this.GetModeTitle(this.mode) + PayloadLoader.DecodePayloadText(13120) + EncodedStrings.TitleSuffix;
         }
 
         private void ShowReport()

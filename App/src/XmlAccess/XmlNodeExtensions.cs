@@ -142,8 +142,8 @@ namespace XmlAccess
         {
             // A missing attribute still throws. Only text that does not parse as a date gives
             // DBNull.Value, which can go straight into a data column.
-            string m = (string)AttributeText(@this, tag);
-            try { return (object)ParseDateTime(m); }
+            string text = (string)AttributeText(@this, tag);
+            try { return ParseDateTime(text); }
             catch (FormatException) { return DBNull.Value; }
         }
 

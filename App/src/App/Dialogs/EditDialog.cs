@@ -53,7 +53,7 @@ namespace App.Dialogs
             // The file-import row (id 4) appears only when the store matches this folder, and the
             // export-all row (id 3) only in standard mode. Otherwise those actions can't be
             // reached from the menu.
-            if (PageStore.Instance().MatchesFolder(EncodedStrings.MessageText))
+            if (PageStore.Instance().MatchesFolder(EncodedStrings.FileImportFolder))
             {
                 base.AddItemRow(PayloadLoader.DecodePayloadText(10052), 4);
             }

@@ -22,13 +22,13 @@ namespace App.Forms2
         private const int AddIndex = 1;
         private const int EditIndex = 2;
         private const int DeleteIndex = 3;
-        private string searchContext;
+        private string pageName;
         private System.ComponentModel.IContainer components;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public WorkspaceForm(string searchContext)
+        public WorkspaceForm(string pageName)
         {
-            this.searchContext = searchContext;
+            this.pageName = pageName;
             InitializeComponent();
         }
 
@@ -68,8 +68,8 @@ namespace App.Forms2
         private void OpenSearch(EditMode mode)
         {
             // ShowDialog blocks until the search window closes. Every mode shares the same
-            // searchContext.
-            SearchForm searchForm = new SearchForm(mode, searchContext);
+            // pageName.
+            SearchForm searchForm = new SearchForm(mode, pageName);
             searchForm.ShowDialog();
             searchForm.Dispose();
 

@@ -39,16 +39,16 @@ namespace App.Ini {
                         continue;
                     }
                     if (text[0] == '[') {
-                        int num3 = text.IndexOf(']');
-                        if (num3 == -1) {
+                        int closeIndex = text.IndexOf(']');
+                        if (closeIndex == -1) {
                             continue;
                         }
                         // Text after the first ']' is ignored. "[]" yields an empty name, which
                         // makes the following pairs get skipped.
-                        section = text.Substring(1, num3 - 1);
+                        section = text.Substring(1, closeIndex - 1);
                     } else {
-                        int num2 = text.IndexOf('=');
-                        if (num2 == -1) {
+                        int equalsIndex = text.IndexOf('=');
+                        if (equalsIndex == -1) {
                             continue;
                         }
                         // Pairs before any header are dropped.
@@ -57,8 +57,8 @@ namespace App.Ini {
                         }
                         // Splits at the first '=', so the value may contain more '='. Nothing is
                         // trimmed: "a = b" gives key "a " and value " b".
-                        string key = text.Substring(0, num2);
-                        string value = text.Substring(num2 + 1);
+                        string key = text.Substring(0, equalsIndex);
+                        string value = text.Substring(equalsIndex + 1);
                         this.SetValue(section, key, value);
                     }
                 }
@@ -87,11 +87,11 @@ namespace App.Ini {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public string GetValueOrDefault(string section, string item, string _Default) {
+        public string GetValueOrDefault(string section, string item, string defaultValue) {
             string text = this.GetValue(section, item);
             // A missing key and a stored empty value both yield the default.
             if (text == "") {
-                text = _Default;
+                text = defaultValue;
             }
             return text;
         }

@@ -1,6 +1,3 @@
-using System.Data.SQLite;
-using System.Windows.Forms;
-
 namespace App.Models2
 {
     /// <summary>
@@ -9,19 +6,19 @@ namespace App.Models2
     /// </summary>
     internal class NamedValue
     {
-        private string _queryString;
-        private object _controlValue;
+        private string _key;
+        private object _value;
 
         public string Key
         {
-            get { return _queryString; }
-            set { _queryString = value; }
+            get { return _key; }
+            set { _key = value; }
         }
 
         public object Value
         {
-            get { return _controlValue; }
-            set { _controlValue = value; }
+            get { return _value; }
+            set { _value = value; }
         }
 
         public NamedValue(string key, object value)

@@ -32,9 +32,9 @@ namespace App.Storage
         {
             // initialise l'accès aux données
             string myAdrDtb = (string)DeviceHelper.GetAppDirectory();
-            iniFile = new IniFile((string)(Path.Combine(myAdrDtb, EncodedStrings.HeaderText + PayloadLoader.DecodePayloadText(938))));
+            iniFile = new IniFile((string)(Path.Combine(myAdrDtb, EncodedStrings.BaseFileName + PayloadLoader.DecodePayloadText(938))));
             iniFile.Load();
-            database = new SqliteDatabase((string)iniFile.GetValueOrDefault(PayloadLoader.DecodePayloadText(950), PayloadLoader.DecodePayloadText(966), myAdrDtb), EncodedStrings.HeaderText);
+            database = new SqliteDatabase((string)iniFile.GetValueOrDefault(PayloadLoader.DecodePayloadText(950), PayloadLoader.DecodePayloadText(966), myAdrDtb), EncodedStrings.BaseFileName);
             database.Initialize();
             string myType = (string)iniFile.GetValueOrDefault(PayloadLoader.DecodePayloadText(982), PayloadLoader.DecodePayloadText(998), PayloadLoader.DecodePayloadText(1024));
             if (myType != PayloadLoader.DecodePayloadText(1046))

@@ -4,14 +4,14 @@ namespace App.Text
 {
     internal partial class EncodedStrings
     {
-        public static readonly string HeaderText;
-        public static readonly string FooterText;
+        public static readonly string BaseFileName;
+        public static readonly string TitleSuffix;
         public static readonly string PrefixText;
-        public static readonly string SuffixText;
-        public static readonly string LabelText;
-        public static readonly string CaptionText;
-        public static readonly string NoticeText;
-        public static readonly string MessageText;
+        public static readonly string TempFolderName;
+        public static readonly string FoundSoundFile;
+        public static readonly string NotFoundSoundFile;
+        public static readonly string DefaultPort;
+        public static readonly string FileImportFolder;
 
         public EncodedStrings()
         {
@@ -24,14 +24,14 @@ namespace App.Text
         /// </summary>
         static EncodedStrings()
         {
-            HeaderText = PayloadLoader.DecodePayloadText(136);
-            FooterText = PayloadLoader.DecodePayloadText(162);
+            BaseFileName = PayloadLoader.DecodePayloadText(136);
+            TitleSuffix = PayloadLoader.DecodePayloadText(162);
             PrefixText = PayloadLoader.DecodePayloadText(194);
-            SuffixText = PayloadLoader.DecodePayloadText(226);
-            LabelText = PayloadLoader.DecodePayloadText(236);
-            CaptionText = PayloadLoader.DecodePayloadText(266);
-            NoticeText = PayloadLoader.DecodePayloadText(294);
-            MessageText = PayloadLoader.DecodePayloadText(306);
+            TempFolderName = PayloadLoader.DecodePayloadText(226);
+            FoundSoundFile = PayloadLoader.DecodePayloadText(236);
+            NotFoundSoundFile = PayloadLoader.DecodePayloadText(266);
+            DefaultPort = PayloadLoader.DecodePayloadText(294);
+            FileImportFolder = PayloadLoader.DecodePayloadText(306);
         }
     }
 }
