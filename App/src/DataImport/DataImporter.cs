@@ -36,7 +36,7 @@ namespace DataImport
                 return;
             }
             // Declining here returns before anything is changed.
-            if (!ConfirmYesNo(FormatText(PayloadLoader.DecodePayloadText(23738), (object)count), PayloadLoader.DecodePayloadText(23842)))
+            if (!ConfirmYesNo(FormatText(PayloadLoader.DecodePayloadText(23738), count), PayloadLoader.DecodePayloadText(23842)))
                 return;
 
             // Jobs report into a tracker that shows nothing, while the dialog advances once per

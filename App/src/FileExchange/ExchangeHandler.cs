@@ -50,7 +50,7 @@ namespace FileExchange
             {
                 return;
             }
-            IniFile ini = (IniFile)PageStore.Instance().Settings();
+            IniFile ini = PageStore.Instance().Settings();
             string host = ini.GetValue(PayloadLoader.DecodePayloadText(7160), PayloadLoader.DecodePayloadText(7176));
             // The port goes through int.Parse, so a non-numeric configured value throws
             // FormatException here.
@@ -154,7 +154,7 @@ namespace FileExchange
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string GetRemotePrefix()
         {
-            IniFile ini = (IniFile)PageStore.Instance().Settings();
+            IniFile ini = PageStore.Instance().Settings();
             // A missing setting gives an empty string, so the prefix is then just the trailing
             // suffix.
             return ini.GetValueOrDefault(PayloadLoader.DecodePayloadText(7364), PayloadLoader.DecodePayloadText(7380), "") + PayloadLoader.DecodePayloadText(7400);

@@ -1,5 +1,4 @@
 using System.Data;
-using App.Data;
 using App.Storage;
 using Handling;
 using Resources2;
@@ -11,7 +10,7 @@ namespace Handlers
         public override DataTable QueryTable(string sql)
         {
             // The given SQL text is passed as a parameter to the stored query.
-            return (DataTable)((SqliteDatabase)((PageStore)PageStore.Instance()).Database()).QueryTableWithParams(PayloadLoader.DecodePayloadText(4328), new object[] { sql });
+            return PageStore.Instance().Database().QueryTableWithParams(PayloadLoader.DecodePayloadText(4328), new object[] { sql });
         }
     }
 }

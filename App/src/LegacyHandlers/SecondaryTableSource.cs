@@ -1,5 +1,4 @@
 using System.Data;
-using App.Data;
 using App.Storage;
 using Handling;
 using Resources2;
@@ -11,7 +10,7 @@ namespace LegacyHandlers
         public override DataTable QueryTable(string sql)
         {
             // Same as the primary source, but the stored query text differs.
-            return (DataTable)((SqliteDatabase)((PageStore)PageStore.Instance()).Database()).QueryTableWithParams(PayloadLoader.DecodePayloadText(4758), new object[] { sql });
+            return PageStore.Instance().Database().QueryTableWithParams(PayloadLoader.DecodePayloadText(4758), new object[] { sql });
         }
     }
 }

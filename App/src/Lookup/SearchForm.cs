@@ -90,7 +90,7 @@ namespace Lookup
             if (this.playNotFoundSound)
                 this.notFoundSound = new System.Media.SoundPlayer(Path.Combine(appDirectory, EncodedStrings.NotFoundSoundFile));
 
-            this.tableSource = (TableSourceBase)PageStore.Instance().Factory().CreateTableSource();
+            this.tableSource = PageStore.Instance().Factory().CreateTableSource();
 
             // SetMode must run before ClearForm, because ClearForm reads the mode to decide which
             // panels to hide.
@@ -104,7 +104,7 @@ namespace Lookup
         /// </summary>
         private void BuildStatusLabels()
         {
-            DataTable pages = (DataTable)PageStore.Instance().ReadAllPages();
+            DataTable pages = PageStore.Instance().ReadAllPages();
             int rowCount = pages.Rows.Count;
 
             this.statusEntries = new List<StatusEntry>();
@@ -258,7 +258,7 @@ namespace Lookup
             {
                 searchText = this.searchTextBox.Text;
 
-                DataTable items = (DataTable)this.tableSource.QueryTable(searchText);
+                DataTable items = this.tableSource.QueryTable(searchText);
 
                 if (items.Rows.Count != 0)
                 {
@@ -309,7 +309,7 @@ namespace Lookup
 
                 if (this.mode != EditMode.Lookup)
                 {
-                    DataTable records = (DataTable)PageStore.Instance().Database().QueryTableWithParams(PayloadLoader.DecodePayloadText(12318), new object[] { this.pageName, searchText });
+                    DataTable records = PageStore.Instance().Database().QueryTableWithParams(PayloadLoader.DecodePayloadText(12318), new object[] { this.pageName, searchText });
                     // This text is shown when the item has no record on the count sheet.
                     string position = PayloadLoader.DecodePayloadText(12470);
 
@@ -321,7 +321,7 @@ namespace Lookup
                         this.expectedQuantityTextBox.SetNumericValue(record.IsNull(PayloadLoader.DecodePayloadText(12524)) ? 0d : record.Field<double>(PayloadLoader.DecodePayloadText(12542)));
                         this.recordKey = record[PayloadLoader.DecodePayloadText(12560)].ToString();
 
-                        DataTable positions = (DataTable)PageStore.Instance().Database().QueryTableWithParams(PayloadLoader.DecodePayloadText(12568), new object[] { this.recordKey, this.pageName });
+                        DataTable positions = PageStore.Instance().Database().QueryTableWithParams(PayloadLoader.DecodePayloadText(12568), new object[] { this.recordKey, this.pageName });
                         // This reads the first row without a count check, so the query must always
                         // return a row for an existing record.
                         long rowNumber = positions.Rows[0].Field<long>(PayloadLoader.DecodePayloadText(12702));
@@ -334,7 +334,7 @@ namespace Lookup
                         this.recordKey = "";
                     }
 
-                    DataTable totals = (DataTable)PageStore.Instance().Database().QueryTableWithParams(PayloadLoader.DecodePayloadText(12712), new object[] { this.pageName });
+                    DataTable totals = PageStore.Instance().Database().QueryTableWithParams(PayloadLoader.DecodePayloadText(12712), new object[] { this.pageName });
                     DataRow totalsRow = totals.Rows[0];
                     // A null total is shown as 0.
                     long total = totalsRow.IsNull(PayloadLoader.DecodePayloadText(12838)) ? 0L : totalsRow.Field<long>(PayloadLoader.DecodePayloadText(12848));

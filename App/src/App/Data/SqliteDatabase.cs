@@ -163,7 +163,7 @@ namespace App.Data
         public SQLiteCommand CreateCommand()
         {
             // This requires an open connection; otherwise Connection is null.
-            var command = (SQLiteCommand)Connection.CreateCommand();
+            var command = Connection.CreateCommand();
             // The transaction is captured at creation time. A transaction begun later is not
             // attached to this command.
             command.Transaction = _dbTransaction;

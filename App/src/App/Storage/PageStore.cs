@@ -31,12 +31,12 @@ namespace App.Storage
         public void Initialize()
         {
             // initialise l'accès aux données
-            string myAdrDtb = (string)DeviceHelper.GetAppDirectory();
-            iniFile = new IniFile((string)(Path.Combine(myAdrDtb, EncodedStrings.BaseFileName + PayloadLoader.DecodePayloadText(938))));
+            string myAdrDtb = DeviceHelper.GetAppDirectory();
+            iniFile = new IniFile(Path.Combine(myAdrDtb, EncodedStrings.BaseFileName + PayloadLoader.DecodePayloadText(938)));
             iniFile.Load();
-            database = new SqliteDatabase((string)iniFile.GetValueOrDefault(PayloadLoader.DecodePayloadText(950), PayloadLoader.DecodePayloadText(966), myAdrDtb), EncodedStrings.BaseFileName);
+            database = new SqliteDatabase(iniFile.GetValueOrDefault(PayloadLoader.DecodePayloadText(950), PayloadLoader.DecodePayloadText(966), myAdrDtb), EncodedStrings.BaseFileName);
             database.Initialize();
-            string myType = (string)iniFile.GetValueOrDefault(PayloadLoader.DecodePayloadText(982), PayloadLoader.DecodePayloadText(998), PayloadLoader.DecodePayloadText(1024));
+            string myType = iniFile.GetValueOrDefault(PayloadLoader.DecodePayloadText(982), PayloadLoader.DecodePayloadText(998), PayloadLoader.DecodePayloadText(1024));
             if (myType != PayloadLoader.DecodePayloadText(1046))
             {
                 factory = new StandardFactory();
@@ -74,7 +74,7 @@ namespace App.Storage
         public object LookupValue(string tableName, string keyName, object keyValue, string fieldName)
         {
             //selecteur d'une valeur
-            System.Data.DataTable result = (DataTable)database.QueryTableWithParams(
+            System.Data.DataTable result = database.QueryTableWithParams(
                             string.Format(PayloadLoader.DecodePayloadText(1056),
                                 fieldName, tableName, keyName),
                             new object[] {keyValue});
@@ -89,7 +89,7 @@ namespace App.Storage
         }
         public void ImportFile()
         {
-            string scriptPath = Path.Combine((string)DeviceHelper.GetAppDirectory(), PayloadLoader.DecodePayloadText(1150));
+            string scriptPath = Path.Combine(DeviceHelper.GetAppDirectory(), PayloadLoader.DecodePayloadText(1150));
             if (File.Exists(scriptPath))
             {
                 database.ExecuteScriptFile(scriptPath);
@@ -101,7 +101,7 @@ namespace App.Storage
         }
         public bool MatchesFolder(string folder)
         {
-            return (string)iniFile.GetValue(PayloadLoader.DecodePayloadText(1178), PayloadLoader.DecodePayloadText(1194)) == folder;
+            return iniFile.GetValue(PayloadLoader.DecodePayloadText(1178), PayloadLoader.DecodePayloadText(1194)) == folder;
         }
         //__________________________________________________________________________________________________
         //                        INVENTAIRE
@@ -110,7 +110,7 @@ namespace App.Storage
         public DataTable ReadPages()
         {
             //Charger les valeurs
-            return (DataTable)database.QueryTable(PayloadLoader.DecodePayloadText(1214));
+            return database.QueryTable(PayloadLoader.DecodePayloadText(1214));
         }
         //-------------------------------INSERTION----------------------------------------------
         public int InsertPage(string name, bool flag)
@@ -127,8 +127,8 @@ namespace App.Storage
         public bool PageExists(string name)
         {
             //Vérifier si une collection existe
-            return ((DataTable)database.QueryTableWithParams(PayloadLoader.DecodePayloadText(1516),
-                        new object[] {name})).Rows.Count > 0;
+            return database.QueryTableWithParams(PayloadLoader.DecodePayloadText(1516),
+                        new object[] {name}).Rows.Count > 0;
         }
         public void DeletePage(string name)
         {
@@ -157,7 +157,7 @@ namespace App.Storage
                 return;
             }
             //vérifier l'existance préalable de l'élement
-            System.Data.DataTable rows = (DataTable)database.QueryTableWithParams(PayloadLoader.DecodePayloadText(1746), new object[] {name, description});
+            System.Data.DataTable rows = database.QueryTableWithParams(PayloadLoader.DecodePayloadText(1746), new object[] {name, description});
             if (rows.Rows.Count > 0)
             {
                 database.Execute(PayloadLoader.DecodePayloadText(1860),
@@ -168,7 +168,7 @@ namespace App.Storage
             }
             if (!isVerified)
             {
-                rows = (DataTable)database.QueryTableWithParams(PayloadLoader.DecodePayloadText(2244), new object[] {name});
+                rows = database.QueryTableWithParams(PayloadLoader.DecodePayloadText(2244), new object[] {name});
                 if (System.Data.DataRowExtensions.Field<long>(rows.Rows[0], PayloadLoader.DecodePayloadText(2352)) >= 10L)
                 {
                     return;
@@ -178,7 +178,7 @@ namespace App.Storage
         }
         public bool IsEnabled(string key)
         {
-            object value = ((PageStore)Instance()).LookupValue(PayloadLoader.DecodePayloadText(2494), PayloadLoader.DecodePayloadText(2516), key, PayloadLoader.DecodePayloadText(2524));
+            object value = Instance().LookupValue(PayloadLoader.DecodePayloadText(2494), PayloadLoader.DecodePayloadText(2516), key, PayloadLoader.DecodePayloadText(2524));
             if (value == null)
             {
                 return false;
@@ -196,7 +196,7 @@ namespace App.Storage
         //-------------------------------ONGLET INVENTAIRE----------------------------------------------
         public DataTable ReadAllPages()
         {
-            return (DataTable)database.QueryTable(PayloadLoader.DecodePayloadText(2590));
+            return database.QueryTable(PayloadLoader.DecodePayloadText(2590));
         }
         public void SaveRows(DataTable table)
         {
@@ -229,11 +229,11 @@ namespace App.Storage
             {
                 filter = string.Format(PayloadLoader.DecodePayloadText(2856), (name ?? "").Replace('\'', ' '), description.Replace('\'', ' '));
             }
-            return (DataTable)database.QueryTable(PayloadLoader.DecodePayloadText(2904) + filter + PayloadLoader.DecodePayloadText(2948));
+            return database.QueryTable(PayloadLoader.DecodePayloadText(2904) + filter + PayloadLoader.DecodePayloadText(2948));
         }
         public DataTable ReadSummaries()
         {
-            return (DataTable)database.QueryTable(PayloadLoader.DecodePayloadText(2980));
+            return database.QueryTable(PayloadLoader.DecodePayloadText(2980));
         }
         public void UpdateEntry(string key, string value)
         {

@@ -4,12 +4,12 @@ namespace App.Exporting.Csv {
     private static readonly string ExportFileName = Resources2.PayloadLoader.DecodePayloadText(18960);
 
     public override void Execute(App.Progress.IProgressReporter progress) {
-      ((Exchange.FileExchangeBase)this.Handle).BeforeExchange();
-      string path = ((Exchange.FileExchangeBase)this.Handle).GetExportFilePath(ExportFileName);
+      this.Handle.BeforeExchange();
+      string path = this.Handle.GetExportFilePath(ExportFileName);
       // Overwrites any existing file and writes the text as Windows-1251.
       System.IO.StreamWriter writer = new System.IO.StreamWriter(path, false, System.Text.Encoding.GetEncoding(1251));
       try {
-        System.Data.DataTable table = (System.Data.DataTable)App.Storage.PageStore.Instance().ReadSummaries();
+        System.Data.DataTable table = App.Storage.PageStore.Instance().ReadSummaries();
         progress.Start(Resources2.PayloadLoader.DecodePayloadText(18844), table.Rows.Count);
         for (int i = 0; i < table.Rows.Count; i++) {
           System.Data.DataRow row = table.Rows[i];
@@ -25,7 +25,7 @@ namespace App.Exporting.Csv {
         // the path.
         progress.Stop();
         writer.Close();
-        ((Exchange.FileExchangeBase)this.Handle).AfterExport(path);
+        this.Handle.AfterExport(path);
       }
     }
   }
