@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ProgressReporting;
 
 namespace ProgressReporting
 {
@@ -37,7 +36,6 @@ namespace ProgressReporting
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public SilentProgressTracker()
         {
-            // Runs the shared setup with this instance during construction.
         }
     }
 }

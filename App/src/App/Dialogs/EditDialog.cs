@@ -8,9 +8,7 @@ using App.Text;
 using App.Ui;
 using DataImport;
 using DeviceTools;
-using Exchange;
 using Export.Core;
-using Factories;
 using Import.Core;
 using Resources2;
 using System;
@@ -48,48 +46,48 @@ namespace App.Dialogs
             // Each row is added with the id that ItemActivate switches on, not its screen
             // position, so rows can be reordered or hidden without changing dispatch. Keep the ids
             // and the switch cases in step.
-            base.AddItemRow(PayloadLoader.DecodePayloadText(9984), 0);
-            base.AddItemRow(PayloadLoader.DecodePayloadText(10016), 1);
+            base.AddItemRow(PayloadLoader.DecodePayloadText(9984), ItemRunImport);
+            base.AddItemRow(PayloadLoader.DecodePayloadText(10016), ItemImportFile);
             // The file-import row (id 4) appears only when the store matches this folder, and the
             // export-all row (id 3) only in standard mode. Otherwise those actions can't be
             // reached from the menu.
             if (PageStore.Instance().MatchesFolder(EncodedStrings.FileImportFolder))
             {
-                base.AddItemRow(PayloadLoader.DecodePayloadText(10052), 4);
+                base.AddItemRow(PayloadLoader.DecodePayloadText(10052), ItemImportFiles);
             }
-            base.AddItemRow(PayloadLoader.DecodePayloadText(10100), 2);
-            base.AddItemRow(PayloadLoader.DecodePayloadText(10138), 5);
-            if (((AppFactory) PageStore.Instance().Factory()).UseStandardMode())
+            base.AddItemRow(PayloadLoader.DecodePayloadText(10100), ItemExportRecord);
+            base.AddItemRow(PayloadLoader.DecodePayloadText(10138), ItemImportData);
+            if (PageStore.Instance().Factory().UseStandardMode())
             {
-                base.AddItemRow(PayloadLoader.DecodePayloadText(10188), 3);
+                base.AddItemRow(PayloadLoader.DecodePayloadText(10188), ItemExportTask);
             }
         }
 
-        protected override void ItemActivate(int index)
+        protected override void ItemActivate(int id)
         {
-            switch (index)
+            switch (id)
             {
-                case 0:
+                case ItemRunImport:
                     this.RunImportJob();
                     break;
 
-                case 1:
+                case ItemImportFile:
                     this.ImportFromSelectedFile();
                     break;
 
-                case 2:
+                case ItemExportRecord:
                     this.ExportSelectedRecord();
                     break;
 
-                case 3:
+                case ItemExportTask:
                     this.RunExportTask();
                     break;
 
-                case 4:
+                case ItemImportFiles:
                     this.RunFileImport();
                     break;
 
-                case 5:
+                case ItemImportData:
                     this.RunDataImport();
                     break;
             }
@@ -116,7 +114,7 @@ namespace App.Dialogs
             {
                 return;
             }
-            ImportJob ext = (ImportJob) ((AppFactory) PageStore.Instance().Factory()).CreateImportJob();
+            ImportJob job = PageStore.Instance().Factory().CreateImportJob();
             // The outer finally disposes the job on every exit, including a thrown error.
             try
             {
@@ -128,7 +126,7 @@ namespace App.Dialogs
                     this.Enabled = false;
                     try
                     {
-                        ext.RunImport(new ProgressDialog());
+                        job.RunImport(new ProgressDialog());
                     }
                     finally
                     {
@@ -148,28 +146,28 @@ namespace App.Dialogs
             }
             finally
             {
-                ext.Dispose();
+                job.Dispose();
             }
         }
 
         private void ImportFromSelectedFile()
         {
-            ImportJobBase rx = (ImportJobBase) ((AppFactory) PageStore.Instance().Factory()).CreateFileImportJob();
+            ImportJobBase job = PageStore.Instance().Factory().CreateFileImportJob();
             try
             {
                 try
                 {
-                    string str = ((FileExchangeBase) rx.GetHandle()).ShowImportFileSelectUI(rx.GetFormatName(), rx.GetFileExtension());
+                    string path = job.GetHandle().ShowImportFileSelectUI(job.GetFormatName(), job.GetFileExtension());
                     // An empty path means no file was chosen. The return still passes through the
                     // finally, so the task is disposed.
-                    if (str == "")
+                    if (path == "")
                     {
                         return;
                     }
                     this.Enabled = false;
                     try
                     {
-                        rx.Import(str, new ProgressDialog());
+                        job.Import(path, new ProgressDialog());
                     }
                     finally
                     {
@@ -189,7 +187,7 @@ namespace App.Dialogs
             }
             finally
             {
-                rx.Dispose();
+                job.Dispose();
             }
         }
 
@@ -203,7 +201,7 @@ namespace App.Dialogs
                 browser.Dispose();
                 return;
             }
-            ExportJobBase job = (ExportJobBase) ((AppFactory) PageStore.Instance().Factory()).CreateExportJob(browser.EnteredText());
+            ExportJobBase job = PageStore.Instance().Factory().CreateExportJob(browser.EnteredText());
             browser.Dispose();
             try
             {
@@ -244,7 +242,7 @@ namespace App.Dialogs
 
         private void RunExportTask()
         {
-            ExportTask task = (ExportTask) ((AppFactory) PageStore.Instance().Factory()).CreateExportTask();
+            ExportTask task = PageStore.Instance().Factory().CreateExportTask();
             // The null check sits outside the try so that Dispose is never called on a null task.
             if (task == null)
             {
@@ -287,13 +285,13 @@ namespace App.Dialogs
         /// </summary>
         private void RunFileImport()
         {
-            FileImporter fm = new FileImporter();
+            FileImporter importer = new FileImporter();
             try
             {
                 this.Enabled = false;
                 try
                 {
-                    fm.ImportFiles();
+                    importer.ImportFiles();
                 }
                 finally
                 {
@@ -317,13 +315,13 @@ namespace App.Dialogs
         /// </summary>
         private void RunDataImport()
         {
-            DataImporter fk = new DataImporter();
+            DataImporter importer = new DataImporter();
             try
             {
                 this.Enabled = false;
                 try
                 {
-                    fk.Import();
+                    importer.Import();
                 }
                 finally
                 {
@@ -342,7 +340,7 @@ namespace App.Dialogs
         }
 
         /// <summary>
-        /// Scaling is given at 96 DPI in Dpi mode, so the 238 x 295 (0x127) client size is scaled
+        /// Scaling is given at 96 DPI in Dpi mode, so the 238 x 295 client size is scaled
         /// at other DPI settings. AutoScroll lets the rows scroll when they overflow that height.
         /// </summary>
         private void InitializeComponent()
@@ -351,7 +349,7 @@ namespace App.Dialogs
             this.AutoScaleDimensions = new System.Drawing.SizeF(96f, 96f);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 0x127);
+            this.ClientSize = new System.Drawing.Size(238, 295);
             this.KeyPreview = true;
             this.MaximizeBox = false;
             this.MinimizeBox = false;

@@ -65,13 +65,13 @@ namespace Import.Text
                         string code = row.Substring(codeStart, indexOf - codeStart - 1);
                         // The count is stored as the raw remainder of the line, including any
                         // spaces.
-                        string str2 = row.Substring(indexOf + SPLIT_SYMBOL.Length);
+                        string countText = row.Substring(indexOf + SPLIT_SYMBOL.Length);
                         db.Execute("INSERT INTO import_staffs (IMPORT_ID,NAME,COUNTVALUE) VALUES(?,?,?)",
                             new object[]
                             {
                                 idCounter,
                                 code,
-                                str2
+                                countText
                             }
                         );
 
