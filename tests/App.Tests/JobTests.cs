@@ -80,8 +80,8 @@ namespace App.Tests
             {
                 connection.Open();
                 // ImportTask passes the fifth field first and the first field fifth, then a 0.
-                Execute(connection, new DefaultSchema().BuildSummary());
-                Execute(connection, new DefaultSchema().BuildFormatString(), "e", "b", "c", "d", "a", 0);
+                Execute(connection, new DefaultSchema().BuildCreateSql());
+                Execute(connection, new DefaultSchema().BuildInsertSql(), "e", "b", "c", "d", "a", 0);
                 Assert.Equal("e|b|c|d|a|0", Read(connection));
 
                 DataTable table = new DataTable();
@@ -90,8 +90,8 @@ namespace App.Tests
                 table.Columns.Add("COUNT", typeof(int));
                 TableSchema schema = new TableSchema(table);
                 Execute(connection, "DROP TABLE " + TableSchema.TableName);
-                Execute(connection, schema.BuildSummary());
-                Execute(connection, schema.BuildFormatString(), "x", 2.5m, 3);
+                Execute(connection, schema.BuildCreateSql());
+                Execute(connection, schema.BuildInsertSql(), "x", 2.5m, 3);
                 Assert.Equal("x|2.5|3", Read(connection));
             }
             File.Delete(path);

@@ -580,7 +580,7 @@ namespace Lookup
             this.quantityPanel.Click += new System.EventHandler(this.ShowReport_Click);
 
             // expectedQuantityTextBox
-            this.expectedQuantityTextBox.SetAllowsInput(true);
+            this.expectedQuantityTextBox.SetAllowsDecimals(true);
             this.expectedQuantityTextBox.Font = new System.Drawing.Font(PayloadLoader.DecodePayloadText(13244), 16F, System.Drawing.FontStyle.Regular);
             this.expectedQuantityTextBox.Location = new System.Drawing.Point(71, 40);
             this.expectedQuantityTextBox.Name = PayloadLoader.DecodePayloadText(13260);
@@ -603,7 +603,7 @@ namespace Lookup
             this.positionLabel.Size = new System.Drawing.Size(150, 23);
 
             // currentQuantityTextBox
-            this.currentQuantityTextBox.SetAllowsInput(true);
+            this.currentQuantityTextBox.SetAllowsDecimals(true);
             this.currentQuantityTextBox.Font = new System.Drawing.Font(PayloadLoader.DecodePayloadText(13356), 16F, System.Drawing.FontStyle.Regular);
             this.currentQuantityTextBox.Location = new System.Drawing.Point(71, 6);
             this.currentQuantityTextBox.Name = PayloadLoader.DecodePayloadText(13372);
@@ -628,7 +628,7 @@ namespace Lookup
             this.currentQuantityLabel.Text = PayloadLoader.DecodePayloadText(13472);
 
             // quantityTextBox
-            this.quantityTextBox.SetAllowsInput(true);
+            this.quantityTextBox.SetAllowsDecimals(true);
             this.quantityTextBox.Font = new System.Drawing.Font(PayloadLoader.DecodePayloadText(13490), 16F, System.Drawing.FontStyle.Regular);
             this.quantityTextBox.Location = new System.Drawing.Point(173, 6);
             this.quantityTextBox.Name = PayloadLoader.DecodePayloadText(13506);

@@ -7,16 +7,16 @@ namespace NumericInput
     public class DecimalTextBox : TextBox
     {
         private char[] allowedDecimalSeperators = { '.', ',' };
-        private bool allowEmptyValue;
+        private bool allowDecimals;
 
-        public bool GetAllowsInput()
+        public bool GetAllowsDecimals()
         {
-            return allowEmptyValue;
+            return allowDecimals;
         }
 
-        public void SetAllowsInput(bool value)
+        public void SetAllowsDecimals(bool value)
         {
-            allowEmptyValue = value;
+            allowDecimals = value;
         }
 
         private double? m_value;
@@ -40,9 +40,9 @@ namespace NumericInput
         {
             char decimalSeperator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator[0];
 
-            bool isEmptyValue = (this.Text.IndexOf(decimalSeperator) == -1);
+            bool hasNoSeparator = (this.Text.IndexOf(decimalSeperator) == -1);
 
-            bool isDecimalInput = allowEmptyValue && allowedDecimalSeperators.Contains(e.KeyChar) && isEmptyValue;
+            bool isDecimalInput = allowDecimals && allowedDecimalSeperators.Contains(e.KeyChar) && hasNoSeparator;
 
 
             // Non-digit keys are swallowed, including the separator key, and so is Enter, even
@@ -51,7 +51,7 @@ namespace NumericInput
                 e.Handled = true;
 
             // Either '.' or ',' inserts the culture's separator over the selection, but only after
-            // SetAllowsInput(true) and while Text has no separator yet.
+            // SetAllowsDecimals(true) and while Text has no separator yet.
             if (isDecimalInput)
                 SelectedText = decimalSeperator.ToString();
 

@@ -20,22 +20,22 @@ namespace App.FileImport
 			return PayloadLoader.DecodePayloadText(20622);
 		}
 
-		protected override void OnInitialize()
+		protected override void OnAfterLoad()
 		{
-			base.OnInitialize();
+			base.OnAfterLoad();
 			SqliteDatabase database = PageStore.Instance().Database();
 			database.Execute(PayloadLoader.DecodePayloadText(20658), null);
 			database.Execute(PayloadLoader.DecodePayloadText(20750), null);
 			database.Execute(PayloadLoader.DecodePayloadText(20854), null);
 		}
 
-		protected override void OnProcessImport()
+		protected override void OnBeforeLoad()
 		{
 			SqliteDatabase database = PageStore.Instance().Database();
 			database.Execute(PayloadLoader.DecodePayloadText(20966), null);
 			database.Execute(PayloadLoader.DecodePayloadText(21044), null);
 			database.Execute(PayloadLoader.DecodePayloadText(21128), null);
-			base.OnProcessImport();
+			base.OnBeforeLoad();
 		}
 
 		protected override void ApplyImport(IProgressReporter progress, string fileName)
@@ -53,10 +53,10 @@ namespace App.FileImport
 				{
 					progress.UpdateDescription(PayloadLoader.DecodePayloadText(21248));
 					var schema = new DefaultSchema();
-					OnProcessImport();
-					database.Execute(schema.BuildSummary(), null);
+					OnBeforeLoad();
+					database.Execute(schema.BuildCreateSql(), null);
 					schema.WriteEntries();
-					string insertText = schema.BuildFormatString();
+					string insertText = schema.BuildInsertSql();
 					progress.UpdateDescription(PayloadLoader.DecodePayloadText(21306));
 
 					int i = 0;
@@ -111,8 +111,8 @@ namespace App.FileImport
 					throw;
 				}
 				progress.UpdateDescription(PayloadLoader.DecodePayloadText(21360));
-				// OnInitialize runs again only after a successful load.
-				OnInitialize();
+				// OnAfterLoad runs again only after a successful load.
+				OnAfterLoad();
 			}
 			finally
 			{

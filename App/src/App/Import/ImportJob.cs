@@ -32,7 +32,7 @@ namespace App.Import
         /// <summary>
         /// Runs before the catalog table is created: drops the one a previous import made.
         /// </summary>
-        protected virtual void OnProcessImport()
+        protected virtual void OnBeforeLoad()
         {
             PageStore.Instance().Database().Execute("DROP TABLE IF EXISTS " + TableSchema.TableName, null);
         }
@@ -40,7 +40,7 @@ namespace App.Import
         /// <summary>
         /// Runs after a successful load.
         /// </summary>
-        protected virtual void OnInitialize()
+        protected virtual void OnAfterLoad()
         {
         }
     }

@@ -19,11 +19,11 @@ namespace App.Importing
         /// </summary>
         public void ImportFiles()
         {
-            var session = new RecordEnsurer();
+            var job = new RecordEnsurer();
 
             try
             {
-                FileExchangeBase exchange = session.GetHandle();
+                FileExchangeBase exchange = job.GetHandle();
                 exchange.BeforeExchange();
 
                 string[] files = exchange.ListImportFiles(PayloadLoader.DecodePayloadText(24312));
@@ -54,7 +54,7 @@ namespace App.Importing
                         {
                             progress.UpdateDescription(string.Format(PayloadLoader.DecodePayloadText(24634), Path.GetFileName(files[i])));
                             // Per-file progress is discarded; the dialog counts whole files.
-                            session.Import(files[i], new SilentProgressTracker());
+                            job.Import(files[i], new SilentProgressTracker());
                             // Uses i + 1 so the value reaches files.Length after the last file.
                             progress.UpdateValue(i + 1);
                         }
@@ -85,7 +85,7 @@ namespace App.Importing
             finally
             {
                 // Disposed on every path, including both early returns.
-                session.Dispose();
+                job.Dispose();
             }
         }
     }

@@ -40,10 +40,10 @@ namespace App.TableImport
 				try
 				{
 					var schema = new TableSchema(data);
-					OnProcessImport();
-					database.Execute(schema.BuildSummary(), null);
+					OnBeforeLoad();
+					database.Execute(schema.BuildCreateSql(), null);
 					schema.WriteEntries();
-					string insertText = schema.BuildFormatString();
+					string insertText = schema.BuildInsertSql();
 					progress.UpdateDescription(PayloadLoader.DecodePayloadText(21456));
 
 					// Without a valid signature, only the first ten rows are imported.
@@ -73,7 +73,7 @@ namespace App.TableImport
 					throw;
 				}
 				progress.UpdateDescription(PayloadLoader.DecodePayloadText(21510));
-				OnInitialize();
+				OnAfterLoad();
 			}
 			finally
 			{

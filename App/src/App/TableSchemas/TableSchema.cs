@@ -29,7 +29,7 @@ namespace App.TableSchemas
         /// <summary>
         /// The CREATE TABLE text.
         /// </summary>
-        public string BuildSummary()
+        public string BuildCreateSql()
         {
             List<string> columns = new List<string>();
             for (int i = 0; i < fields.Count; i++)
@@ -42,7 +42,7 @@ namespace App.TableSchemas
         /// <summary>
         /// The INSERT text: one parameter a column, in column order.
         /// </summary>
-        public string BuildFormatString()
+        public string BuildInsertSql()
         {
             List<string> names = new List<string>();
             foreach (FieldSpec field in fields)
